@@ -42,7 +42,7 @@ namespace BackpackInventory
                 // The slot stays unchanged for 700 ms while the clip plays. The clip is then
                 // stopped and the bag is cleared, so the removal happens after the visible motion.
                 Script.Wait(700);
-                Function.Call(Hash.STOP_ANIM_TASK, Game.Player.Character, "chute_off", "skydive@parachute@", 3);
+                Function.Call(Hash.STOP_ANIM_TASK, Game.Player.Character, "skydive@parachute@", "chute_off", 3);
 
                 // This checks that drawable 0, texture 0 exists in the configured slot for this
                 // model. If the setting names a slot the model can't take, nothing is cleared and
@@ -78,7 +78,7 @@ namespace BackpackInventory
 
                 Function.Call(Hash.TASK_PLAY_ANIM, Game.Player.Character, "skydive@parachute@", "chute_off", 12f, -12d, -1, 48, 0f, 0, 0, 0);
                 Script.Wait(700);
-                Function.Call(Hash.STOP_ANIM_TASK, Game.Player.Character, "chute_off", "skydive@parachute@", 3);
+                Function.Call(Hash.STOP_ANIM_TASK, Game.Player.Character, "skydive@parachute@", "chute_off", 3);
 
                 if (Function.Call<bool>(Hash.IS_PED_COMPONENT_VARIATION_VALID, Game.Player.Character, compid, 0, 0) == true)
                 {
@@ -107,7 +107,7 @@ namespace BackpackInventory
 
                 Function.Call(Hash.TASK_PLAY_ANIM, Game.Player.Character, "skydive@parachute@", "chute_off", 12f, -12d, -1, 48, 0f, 0, 0, 0);
                 Script.Wait(700);
-                Function.Call(Hash.STOP_ANIM_TASK, Game.Player.Character, "chute_off", "skydive@parachute@", 3);
+                Function.Call(Hash.STOP_ANIM_TASK, Game.Player.Character, "skydive@parachute@", "chute_off", 3);
 
                 if (Function.Call<bool>(Hash.IS_PED_COMPONENT_VARIATION_VALID, Game.Player.Character, compid, 0, 0) == true)
                 {
@@ -136,7 +136,7 @@ namespace BackpackInventory
 
                 Function.Call(Hash.TASK_PLAY_ANIM, Game.Player.Character, "skydive@parachute@", "chute_off", 12f, -12d, -1, 48, 0f, 0, 0, 0);
                 Script.Wait(700);
-                Function.Call(Hash.STOP_ANIM_TASK, Game.Player.Character, "chute_off", "skydive@parachute@", 3);
+                Function.Call(Hash.STOP_ANIM_TASK, Game.Player.Character, "skydive@parachute@", "chute_off", 3);
 
                 if (Function.Call<bool>(Hash.IS_PED_COMPONENT_VARIATION_VALID, Game.Player.Character, compid, 0, 0) == true)
                 {
@@ -168,7 +168,7 @@ namespace BackpackInventory
 
                 Function.Call(Hash.TASK_PLAY_ANIM, Game.Player.Character, "skydive@parachute@", "chute_off", 12f, -12d, -1, 48, 0f, 0, 0, 0);
                 Script.Wait(700);
-                Function.Call(Hash.STOP_ANIM_TASK, Game.Player.Character, "chute_off", "skydive@parachute@", 3);
+                Function.Call(Hash.STOP_ANIM_TASK, Game.Player.Character, "skydive@parachute@", "chute_off", 3);
 
                 int outfit = config.GetValue<int>("MPS BAG", "MODEL", 0);
 
