@@ -12,7 +12,16 @@ namespace BackpackInventory.Tests
     /// </summary>
     sealed class GameSession
     {
-        public readonly string Folder = Path.Combine(Path.GetTempPath(), "backpack-" + Guid.NewGuid().ToString("N"));
+        static readonly string Sessions = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "sessions");
+        public readonly string Folder = Path.Combine(Sessions, Guid.NewGuid().ToString("N"));
+
+        static GameSession()
+        {
+            if (Directory.Exists(Sessions))
+            {
+                Directory.Delete(Sessions, true);
+            }
+        }
 
         public GameSession()
         {
