@@ -18,7 +18,6 @@ namespace GTA
             public Vector3 Position;
             public string Plate;
             public bool Wanted;
-            public bool Attached;
             public int NoCollisionWith;
             public BlipState Blip;
         }
@@ -359,10 +358,8 @@ namespace GTA
                     return Closest(a)?.Handle ?? 0;
                 case Hash.ATTACH_ENTITY_TO_ENTITY:
                     Find(I(a[0])).Position = Find(I(a[1])).Position + new Vector3(F(a[3]), F(a[4]), F(a[5]));
-                    Find(I(a[0])).Attached = true;
                     return null;
                 case Hash.DETACH_ENTITY:
-                    Find(I(a[0])).Attached = false;
                     return null;
                 case Hash.SET_ENTITY_NO_COLLISION_ENTITY:
                     Find(I(a[0])).NoCollisionWith = I(a[1]);
