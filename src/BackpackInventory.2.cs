@@ -42,7 +42,7 @@ namespace BackpackInventory
                         {
                             if (Function.Call<bool>(Hash.HAS_PED_GOT_WEAPON, Game.Player.Character, myArr[i], 0))
                             {
-                                int veh = Function.Call<int>(Hash.GET_VEHICLE_PED_IS_IN, Game.Player.Character.CurrentVehicle);
+                                int veh = Function.Call<int>(Hash.GET_ENTITY_MODEL, Function.Call<int>(Hash.GET_VEHICLE_PED_IS_IN, Game.Player.Character, false));
                                 // Inside a vehicle, only a quadbike, bicycle or bike shows the
                                 // bag. Any other vehicle leaves the slot at the cleared value set
                                 // above.
@@ -96,7 +96,7 @@ namespace BackpackInventory
                         {
                             if (Function.Call<bool>(Hash.HAS_PED_GOT_WEAPON, Game.Player.Character, myArr[i], 0))
                             {
-                                int veh = Function.Call<int>(Hash.GET_VEHICLE_PED_IS_IN, Game.Player.Character.CurrentVehicle);
+                                int veh = Function.Call<int>(Hash.GET_ENTITY_MODEL, Function.Call<int>(Hash.GET_VEHICLE_PED_IS_IN, Game.Player.Character, false));
                                 if (Game.Player.Character.CurrentVehicle != null && Function.Call<bool>(Hash.IS_PED_IN_VEHICLE, Game.Player.Character, Game.Player.Character.CurrentVehicle, false))
                                 {
                                     //quadbike bicycle bike
@@ -140,7 +140,7 @@ namespace BackpackInventory
                         {
                             if (Function.Call<bool>(Hash.HAS_PED_GOT_WEAPON, Game.Player.Character, myArr[i], 0))
                             {
-                                int veh = Function.Call<int>(Hash.GET_VEHICLE_PED_IS_IN, Game.Player.Character.CurrentVehicle);
+                                int veh = Function.Call<int>(Hash.GET_ENTITY_MODEL, Function.Call<int>(Hash.GET_VEHICLE_PED_IS_IN, Game.Player.Character, false));
                                 if (Game.Player.Character.CurrentVehicle != null && Function.Call<bool>(Hash.IS_PED_IN_VEHICLE, Game.Player.Character, Game.Player.Character.CurrentVehicle, false))
                                 {
                                     //quadbike bicycle bike
@@ -186,7 +186,7 @@ namespace BackpackInventory
                         {
                             if (Function.Call<bool>(Hash.HAS_PED_GOT_WEAPON, Game.Player.Character, myArr[i], 0))
                             {
-                                int veh = Function.Call<int>(Hash.GET_VEHICLE_PED_IS_IN, Game.Player.Character.CurrentVehicle);
+                                int veh = Function.Call<int>(Hash.GET_ENTITY_MODEL, Function.Call<int>(Hash.GET_VEHICLE_PED_IS_IN, Game.Player.Character, false));
                                 if (Game.Player.Character.CurrentVehicle != null && Function.Call<bool>(Hash.IS_PED_IN_VEHICLE, Game.Player.Character, Game.Player.Character.CurrentVehicle, false))
                                 {
                                     //quadbike bicycle bike
@@ -228,7 +228,7 @@ namespace BackpackInventory
                         {
                             if (Function.Call<bool>(Hash.HAS_PED_GOT_WEAPON, Game.Player.Character, myArr[i], 0))
                             {
-                                int veh = Function.Call<int>(Hash.GET_VEHICLE_PED_IS_IN, Game.Player.Character.CurrentVehicle);
+                                int veh = Function.Call<int>(Hash.GET_ENTITY_MODEL, Function.Call<int>(Hash.GET_VEHICLE_PED_IS_IN, Game.Player.Character, false));
                                 if (Game.Player.Character.CurrentVehicle != null && Function.Call<bool>(Hash.IS_PED_IN_VEHICLE, Game.Player.Character, Game.Player.Character.CurrentVehicle, false))
                                 {
                                     //quadbike bicycle bike
@@ -260,12 +260,13 @@ namespace BackpackInventory
         {
             // The clipset has to be requested before HAS_ANIM_SET_LOADED can report it as loaded.
             Function.Call(Hash.REQUEST_ANIM_SET, "move_p_m_zero_rucksack");
-            // This loop keeps the script on this call until the set loads. Each pass applies the
-            // walk again with a blend of 1.0.
+            // This loop waits in 10 ms steps until the set loads, then the walk is applied with a
+            // blend of 1.0.
             while (!Function.Call<bool>(Hash.HAS_ANIM_SET_LOADED, "move_p_m_zero_rucksack"))
             {
-                Function.Call(Hash.SET_PED_MOVEMENT_CLIPSET, Game.Player.Character, "move_p_m_zero_rucksack", 1.0f);
+                Script.Wait(10);
             }
+            Function.Call(Hash.SET_PED_MOVEMENT_CLIPSET, Game.Player.Character, "move_p_m_zero_rucksack", 1.0f);
             // holdStrap is set only after the loop exits, which means after the anim set has
             // loaded.
             holdStrap = true;

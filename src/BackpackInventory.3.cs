@@ -292,7 +292,7 @@ namespace BackpackInventory
 				if (File.Exists("scripts/BackpackInventory/holdStrap.wav"))
 				{
 					WavereaderDown = new NAudio.Wave.WaveFileReader("scripts/BackpackInventory/holdStrap.wav");
-					wavechanDown = new NAudio.Wave.WaveChannel32(WavereaderDown);
+					wavechanDown = new NAudio.Wave.WaveChannel32(WavereaderDown) { PadWithZeroes = false };
 					
 					// The volume is read again for every clip, so a changed setting takes effect
 					// on the next play. The setting is a percentage: the default of 30 becomes a
@@ -307,8 +307,11 @@ namespace BackpackInventory
 					// The volume is set after Init but before Play, so the first samples already
 					// play at the configured level.
 					wavechanDown.Volume = volumeDown / 100;
+					// The device and the clip, with its file, are disposed once the clip has played
+					// out; without padding the clip ends, so the device stops on its own.
+					NAudio.Wave.WaveChannel32 played = wavechanDown;
+					DSODown.PlaybackStopped += (sender, args) => { ((NAudio.Wave.DirectSoundOut)sender).Dispose(); played.Dispose(); };
 					DSODown.Play();
-					DSODown.Dispose();
 				}
 				else
 				{
@@ -319,15 +322,16 @@ namespace BackpackInventory
 				if (File.Exists("scripts/BackpackInventory/draw.wav"))
 				{
 					WavereaderDown = new NAudio.Wave.WaveFileReader("scripts/BackpackInventory/draw.wav");
-					wavechanDown = new NAudio.Wave.WaveChannel32(WavereaderDown);
+					wavechanDown = new NAudio.Wave.WaveChannel32(WavereaderDown) { PadWithZeroes = false };
 					
 					volumeDown = config.GetValue<float>("SETTINGS", "GLOBAL VOLUME DOWN", 30.0f);
 
 					DSODown = new NAudio.Wave.DirectSoundOut();
 					DSODown.Init(wavechanDown);
 					wavechanDown.Volume = volumeDown / 100;
+					NAudio.Wave.WaveChannel32 played = wavechanDown;
+					DSODown.PlaybackStopped += (sender, args) => { ((NAudio.Wave.DirectSoundOut)sender).Dispose(); played.Dispose(); };
 					DSODown.Play();
-					DSODown.Dispose();
 				}
 				else
 				{
@@ -344,15 +348,16 @@ namespace BackpackInventory
 				if (File.Exists("scripts/BackpackInventory/holdStrap.wav"))
 				{
 					WavereaderDown = new NAudio.Wave.WaveFileReader("scripts/BackpackInventory/holdStrap.wav");
-					wavechanDown = new NAudio.Wave.WaveChannel32(WavereaderDown);
+					wavechanDown = new NAudio.Wave.WaveChannel32(WavereaderDown) { PadWithZeroes = false };
 					
 					volumeDown = config.GetValue<float>("SETTINGS", "GLOBAL VOLUME DOWN", 30.0f);
 
 					DSODown = new NAudio.Wave.DirectSoundOut();
 					DSODown.Init(wavechanDown);
 					wavechanDown.Volume = volumeDown / 100;
+					NAudio.Wave.WaveChannel32 played = wavechanDown;
+					DSODown.PlaybackStopped += (sender, args) => { ((NAudio.Wave.DirectSoundOut)sender).Dispose(); played.Dispose(); };
 					DSODown.Play();
-					DSODown.Dispose();
 				}
 				else
 				{
@@ -362,15 +367,16 @@ namespace BackpackInventory
 				if (File.Exists("scripts/BackpackInventory/draw.wav"))
 				{
 					WavereaderDown = new NAudio.Wave.WaveFileReader("scripts/BackpackInventory/draw.wav");
-					wavechanDown = new NAudio.Wave.WaveChannel32(WavereaderDown);
+					wavechanDown = new NAudio.Wave.WaveChannel32(WavereaderDown) { PadWithZeroes = false };
 					
 					volumeDown = config.GetValue<float>("SETTINGS", "GLOBAL VOLUME DOWN", 30.0f);
 
 					DSODown = new NAudio.Wave.DirectSoundOut();
 					DSODown.Init(wavechanDown);
 					wavechanDown.Volume = volumeDown / 100;
+					NAudio.Wave.WaveChannel32 played = wavechanDown;
+					DSODown.PlaybackStopped += (sender, args) => { ((NAudio.Wave.DirectSoundOut)sender).Dispose(); played.Dispose(); };
 					DSODown.Play();
-					DSODown.Dispose();
 				}
 				else
 				{
@@ -380,15 +386,16 @@ namespace BackpackInventory
 				if (File.Exists("scripts/BackpackInventory/tweak.wav"))
 				{
 					WavereaderDown = new NAudio.Wave.WaveFileReader("scripts/BackpackInventory/tweak.wav");
-					wavechanDown = new NAudio.Wave.WaveChannel32(WavereaderDown);
+					wavechanDown = new NAudio.Wave.WaveChannel32(WavereaderDown) { PadWithZeroes = false };
 					
 					volumeDown = config.GetValue<float>("SETTINGS", "GLOBAL VOLUME DOWN", 30.0f);
 
 					DSODown = new NAudio.Wave.DirectSoundOut();
 					DSODown.Init(wavechanDown);
 					wavechanDown.Volume = volumeDown / 100;
+					NAudio.Wave.WaveChannel32 played = wavechanDown;
+					DSODown.PlaybackStopped += (sender, args) => { ((NAudio.Wave.DirectSoundOut)sender).Dispose(); played.Dispose(); };
 					DSODown.Play();
-					DSODown.Dispose();
 				}
 				else
 				{
@@ -398,15 +405,16 @@ namespace BackpackInventory
 				if (File.Exists("scripts/BackpackInventory/safety.wav"))
 				{
 					WavereaderDown = new NAudio.Wave.WaveFileReader("scripts/BackpackInventory/safety.wav");
-					wavechanDown = new NAudio.Wave.WaveChannel32(WavereaderDown);
+					wavechanDown = new NAudio.Wave.WaveChannel32(WavereaderDown) { PadWithZeroes = false };
 					
 					volumeDown = config.GetValue<float>("SETTINGS", "GLOBAL VOLUME DOWN", 30.0f);
 
 					DSODown = new NAudio.Wave.DirectSoundOut();
 					DSODown.Init(wavechanDown);
 					wavechanDown.Volume = volumeDown / 100;
+					NAudio.Wave.WaveChannel32 played = wavechanDown;
+					DSODown.PlaybackStopped += (sender, args) => { ((NAudio.Wave.DirectSoundOut)sender).Dispose(); played.Dispose(); };
 					DSODown.Play();
-					DSODown.Dispose();
 				}
 				else
 				{

@@ -1370,49 +1370,44 @@ namespace BackpackInventory
 
                     if (Game.Player.Character.Model.Hash == (int)GetHashKey("mp_f_freemode_01"))
                     {
-                        // For the female MP model the helmet menu is only reachable while helmet3
-                        // is false.
-                        if (helmet3 == false)
+                        if (Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, config.GetValue<int>("MPS BAG", "COMPONENTID", 5)) == config.GetValue<int>("MPS BAG", "MODEL", 39) || Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, 5) == 40 || Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, 5) == 41 || Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, 5) == 44 || Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, 5) == 45)
                         {
-                            if (Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, config.GetValue<int>("MPS BAG", "COMPONENTID", 5)) == config.GetValue<int>("MPS BAG", "MODEL", 39) || Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, 5) == 40 || Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, 5) == 41 || Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, 5) == 44 || Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, 5) == 45)
+                            if (config.GetValue<bool>("Settings", "HINT_TOGGLE", true))
                             {
-                                if (config.GetValue<bool>("Settings", "HINT_TOGGLE", true))
+                                int valup = config.GetValue<int>("CONTROLS", "BACKPACK_UP_BUTTON", 172);
+                                string conUp = ((Inputs)valup).ToString();
+                                int valdw = config.GetValue<int>("CONTROLS", "BACKPACK_DOWN_BUTTON", 173);
+                                string conDw = ((Inputs)valdw).ToString();
+                                int valdSel = config.GetValue<int>("CONTROLS", "BACKPACK_SELECT_BUTTON", 176);
+                                string conDSel = ((Inputs)valdSel).ToString();
+                                if (Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, config.GetValue<int>("MPS BAG", "COMPONENTID", 10)) == config.GetValue<int>("MPS BAG", "MODEL", 10))
                                 {
-                                    int valup = config.GetValue<int>("CONTROLS", "BACKPACK_UP_BUTTON", 172);
-                                    string conUp = ((Inputs)valup).ToString();
-                                    int valdw = config.GetValue<int>("CONTROLS", "BACKPACK_DOWN_BUTTON", 173);
-                                    string conDw = ((Inputs)valdw).ToString();
-                                    int valdSel = config.GetValue<int>("CONTROLS", "BACKPACK_SELECT_BUTTON", 176);
-                                    string conDSel = ((Inputs)valdSel).ToString();
-                                    if (Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, config.GetValue<int>("MPS BAG", "COMPONENTID", 10)) == config.GetValue<int>("MPS BAG", "MODEL", 10))
+                                    HintsHelmet4(("~" + conUp + "~ Helmet~n~~" + conDw + "~ Drop bag"));
+                                }
+                                else
+                                {
+                                    if (droppedBag == null || !droppedBag.Exists())
                                     {
-                                        HintsHelmet4(("~" + conUp + "~ Helmet~n~~" + conDw + "~ Drop bag"));
+                                        HintsHelmet4("~" + conUp + "~ Helmet ~n~~" + conDSel + "~ Get bag~n~~" + conDw + "~Drop bag");
                                     }
                                     else
                                     {
-                                        if (droppedBag == null || !droppedBag.Exists())
-                                        {
-                                            HintsHelmet4("~" + conUp + "~ Helmet ~n~~" + conDSel + "~ Get bag~n~~" + conDw + "~Drop bag");
-                                        }
-                                        else
-                                        {
-                                            HintsHelmet4("~" + conUp + "~ Helmet ~n~~" + conDw + "~Drop bag");
-                                        }
+                                        HintsHelmet4("~" + conUp + "~ Helmet ~n~~" + conDw + "~Drop bag");
                                     }
                                 }
+                            }
 
-                                if (Function.Call<bool>(Hash.IS_CONTROL_JUST_PRESSED, 0, config.GetValue<int>("CONTROLS", "BACKPACK_UP_BUTTON", 172)) == true && Function.Call<bool>(Hash.IS_PED_RUNNING_RAGDOLL_TASK, Game.Player.Character) == false)
+                            if (Function.Call<bool>(Hash.IS_CONTROL_JUST_PRESSED, 0, config.GetValue<int>("CONTROLS", "BACKPACK_UP_BUTTON", 172)) == true && Function.Call<bool>(Hash.IS_PED_RUNNING_RAGDOLL_TASK, Game.Player.Character) == false)
+                            {
+                                weaponPistol = false;
+                                Function.Call(Hash.SET_CURRENT_PED_WEAPON, Game.Player.Character, 2725352035 /*UNARMED*/, true);
+                                if (helmet3 == false)
                                 {
-                                    weaponPistol = false;
-                                    Function.Call(Hash.SET_CURRENT_PED_WEAPON, Game.Player.Character, 2725352035 /*UNARMED*/, true);
-                                    if (helmet3 == false)
-                                    {
-                                        HelmetPutOn();
-                                    }
-                                    else
-                                    {
-                                        HelmetTakeOff();
-                                    }
+                                    HelmetPutOn();
+                                }
+                                else
+                                {
+                                    HelmetTakeOff();
                                 }
                             }
                         }

@@ -89,6 +89,7 @@ namespace BackpackInventory
                     UI.Notify("Invalid Component number");
                 }
                 StrapOff();
+                DufflebagCheckOn();
 
                 Function.Call(Hash.SET_PED_COMPONENT_VARIATION, Game.Player.Character, 9, 0, 0);
 

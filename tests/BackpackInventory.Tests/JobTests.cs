@@ -108,16 +108,18 @@ namespace BackpackInventory.Tests
                 "weapon 453432689 30", "select 453432689", "frames 2", "press 173", "press 173", "state");
             string[] states = States(output);
             Assert.Contains("help: ~INPUT_CELLPHONE_SELECT~Strap ~INPUT_CELLPHONE_DOWN~ Drop weapon", output);
-            Assert.Contains("weapon movement clip set move_p_m_zero_rucksack", states[0]);
-            Assert.Contains("weapon movement clip set -", states[1]);
+            Assert.Contains("movement clip set move_p_m_zero_rucksack, weapon movement clip set move_p_m_zero_rucksack", states[0]);
+            Assert.Contains("movement clip set -, weapon movement clip set -", states[1]);
             Assert.Contains("pickup 453432689 with 30 ammo", states[2]);
             Assert.DoesNotContain("pickup 2725352035", states[2]);
         }
 
-        [Fact]
-        public void HelmetGoesOnUnarmedAndComesOffAgain()
+        [Theory]
+        [InlineData("PLAYER_ZERO", "comp 10 8 0")]
+        [InlineData("mp_f_freemode_01", "comp 10 66 0")]
+        public void HelmetGoesOnUnarmedAndComesOffAgain(string model, string bag)
         {
-            string output = new GameSession().Play("comp 10 8 0", "weapon " + Kept + " 5", "select " + Kept, "wait 1000", "hold 157", "press 172", "release 157",
+            string output = new GameSession().Play("model " + model, bag, "weapon " + Kept + " 5", "select " + Kept, "wait 1000", "hold 157", "press 172", "release 157",
                 "wait 2000", "state", "hold 157", "press 172", "release 157", "wait 2000", "state");
             string[] states = States(output);
             Assert.Contains("help: ~INPUT_CELLPHONE_UP~ Helmet~n~~INPUT_CELLPHONE_DOWN~ Drop bag", output);
@@ -132,6 +134,7 @@ namespace BackpackInventory.Tests
         [Theory]
         [InlineData("PLAYER_ZERO", "comp 10 8 0", "frames 1", " 9:2/0 ")]
         [InlineData("PLAYER_ONE", "comp 10 3 0", "vehicle B bike", " 9:1/0 ")]
+        [InlineData("PLAYER_TWO", "comp 10 5 0", "vehicle Q quadbike", " 9:1/0 ")]
         [InlineData("mp_f_freemode_01", "comp 10 66 0", "frames 1", " 5:40/0 ")]
         [InlineData("mp_m_freemode_01", "comp 10 66 0", "frames 1", " 5:44/0 ")]
         public void DuffleBagShowsWithTheBagAndAListedWeapon(string model, string bag, string where, string slot)
