@@ -120,6 +120,7 @@ namespace BackpackInventory
                     // Shortening it cuts the motion before the helmet is in place.
                     Wait(1300);
                     Function.Call(Hash.STOP_ENTITY_ANIM, Game.Player.Character, "put_on_helmet", "veh@common@fp_helmet@", 3);
+                    UI.Notify("Helmet is on");
             }
             else if (!Function.Call<bool>(Hash.IS_PED_RUNNING_MOBILE_PHONE_TASK, Game.Player.Character) && 
                     !Function.Call<bool>(Hash.IS_PED_RUNNING_RAGDOLL_TASK, Game.Player.Character))
@@ -179,12 +180,9 @@ namespace BackpackInventory
 								}
 								
 								BagSoundFX();
-                                
+                                UI.Notify("Helmet is on");
 							}
                     }
-            // This notice shows on every call, including when the phone or ragdoll check blocked
-            // both branches and no helmet was given.
-            UI.Notify("Helmet is on");		
             Wait(100);
         }
 
