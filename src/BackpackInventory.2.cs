@@ -17,16 +17,11 @@ namespace BackpackInventory
                 //MICHAEL ZERO
                 if (Game.Player.Character.Model.Hash == GetHashKey("PLAYER_ZERO"))
                 {
-                    // The bag slot is cleared on every call and only set again when a listed
-                    // weapon is found below. Losing every listed weapon therefore removes the bag
-                    // on the next call.
-                    Function.Call(Hash.SET_PED_COMPONENT_VARIATION, Game.Player.Character, 9, 0, 0);
-                    // This flag mirrors the component set above and stays false unless a bag is
-                    // applied further down.
-                    duffleBagStat0 = false;
-                    // The bag is applied only when the drawable in slot 9 is none of the listed
-                    // values. The duplicate 9 in this list has no effect.
-                    if (Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, 9) != 1
+                    // The bag is applied only when slot 9 holds the bag set here or none of the
+                    // listed values, so an outfit item there is kept. The duplicate 9 in this list
+                    // has no effect.
+                    if (duffleBagStat0
+                         || Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, 9) != 1
                          && Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, 9) != 2
                          && Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, 9) != 5
                          && Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, 9) != 9
@@ -36,6 +31,13 @@ namespace BackpackInventory
                          && Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, 9) != 9
                        )
                     {
+                        // The bag slot is cleared and only set again when a listed weapon is found
+                        // below. Losing every listed weapon therefore removes the bag on the next
+                        // call.
+                        Function.Call(Hash.SET_PED_COMPONENT_VARIATION, Game.Player.Character, 9, 0, 0);
+                        // This flag mirrors the component set above and stays false unless a bag
+                        // is applied further down.
+                        duffleBagStat0 = false;
                         // This stops at the first listed weapon that allows a bag. An empty myArr
                         // leaves the bag off.
                         for (var i = 0; i < myArr.Length; i++)
@@ -79,8 +81,15 @@ namespace BackpackInventory
                 //FRANKLIN  ONE
                 if (Game.Player.Character.Model.Hash == GetHashKey("PLAYER_ONE"))
                 {
-                    // Franklin is checked the same way as Michael, but the bag is drawable 1.
-                    Function.Call(Hash.SET_PED_COMPONENT_VARIATION, Game.Player.Character, 9, 0, 0);
+                    // Franklin is checked the same way as Michael, but the bag is drawable 1. Slot 9
+                    // is cleared first, unless it holds a listed outfit item, so that the slot 8
+                    // check below still removes the bag set here.
+                    if (duffleBagStat1
+                         || Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, 9) != 1
+                         && Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, 9) != 6)
+                    {
+                        Function.Call(Hash.SET_PED_COMPONENT_VARIATION, Game.Player.Character, 9, 0, 0);
+                    }
                     duffleBagStat1 = false;
                     // Slot 8 is also checked here, so one value in that slot prevents the bag as
                     // well.
@@ -126,7 +135,12 @@ namespace BackpackInventory
                 {
                     // Trevor follows the same steps as Franklin but excludes different slot 9 and
                     // slot 8 values.
-                    Function.Call(Hash.SET_PED_COMPONENT_VARIATION, Game.Player.Character, 9, 0, 0);
+                    if (duffleBagStat2
+                         || Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, 9) != 1
+                         && Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, 9) != 4)
+                    {
+                        Function.Call(Hash.SET_PED_COMPONENT_VARIATION, Game.Player.Character, 9, 0, 0);
+                    }
                     duffleBagStat2 = false;
                     if (Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, 9) != 1
                          && Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, 9) != 4
@@ -215,15 +229,16 @@ namespace BackpackInventory
                 //FEMALE FREEMODE  
                 if (Game.Player.Character.Model.Hash == GetHashKey("mp_f_freemode_01"))
                 {
-                    // The female model clears slot 5 to drawable 0 instead of 44.
-                    Function.Call(Hash.SET_PED_COMPONENT_VARIATION, Game.Player.Character, 5, 0, 0);
-                    duffleBagStat3 = false;
-                    if (Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, 5) != 40
+                    if (duffleBagStat3
+                         || Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, 5) != 40
                          && Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, 5) != 41
                          && Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, 5) != 44
                          && Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, 5) != 45
                        )
                     {
+                        // The female model clears slot 5 to drawable 0 instead of 44.
+                        Function.Call(Hash.SET_PED_COMPONENT_VARIATION, Game.Player.Character, 5, 0, 0);
+                        duffleBagStat3 = false;
                         for (var i = 0; i < myArr.Length; i++)
                         {
                             if (Function.Call<bool>(Hash.HAS_PED_GOT_WEAPON, Game.Player.Character, myArr[i], 0))
@@ -255,7 +270,7 @@ namespace BackpackInventory
             }
         }
 
-        // Switches to the backpack walk and equips the pistol when unarmed
+        // Switches to the backpack walk and selects the unarmed weapon when not armed
         public void StrapOn()
         {
             // The clipset has to be requested before HAS_ANIM_SET_LOADED can report it as loaded.
@@ -270,14 +285,13 @@ namespace BackpackInventory
             // holdStrap is set only after the loop exits, which means after the anim set has
             // loaded.
             holdStrap = true;
-            // The pistol is selected only when the character holds no weapon, so a weapon already
-            // in hand is kept.
+            // Unarmed is selected only when the character holds no weapon, so a weapon already in
+            // hand is kept.
             if (!Function.Call<bool>(Hash.IS_PED_ARMED, Game.Player.Character))
             {
-                // weaponPistol is cleared before the switch, even if the call below gives no
-                // pistol.
+                // weaponPistol is cleared before the switch, since no pistol is in hand after it.
                 weaponPistol = false;
-                Function.Call(Hash.SET_CURRENT_PED_WEAPON, Game.Player.Character, 2725352035, true);//pistol
+                Function.Call(Hash.SET_CURRENT_PED_WEAPON, Game.Player.Character, 2725352035, true);//unarmed
             }
         }
         // Restores the normal walk

@@ -147,8 +147,9 @@ namespace BackpackInventory.Tests
         public void DuffleBagIsClearedInACarOrWithoutAListedWeaponAndLeftAloneWhenOff()
         {
             GameSession game = new GameSession();
-            Assert.Contains(" 9:0/0 ", game.Play("comp 10 8 0", "weapon " + Kept + " 5", "vehicle X car", "wait 1000", "state"));
+            Assert.Contains(" 9:0/0 ", game.Play("comp 10 8 0", "weapon " + Kept + " 5", "wait 1000", "vehicle X car", "wait 1000", "state"));
             Assert.Contains(" 9:0/0 ", game.Play("comp 10 8 0", "comp 9 3 0", "wait 1000", "state"));
+            Assert.Contains(" 9:5/0 ", game.Play("comp 10 8 0", "comp 9 5 0", "weapon " + Kept + " 5", "wait 1000", "state"));
             Assert.Contains(" 9:3/0 ", game.With("DUFFLEBAG", "false").Play("comp 10 8 0", "comp 9 3 0", "weapon " + Kept + " 5", "wait 1000", "state"));
         }
 
