@@ -223,7 +223,8 @@ namespace BackpackInventory.Tests
             Assert.DoesNotContain(played + " is not found!", output);
             Assert.DoesNotContain("script error", output);
         }
-            [Fact]
+
+        [Fact]
         public void InvalidComponentIsReportedAndTheStepsAfterItStillRun()
         {
             string output = new GameSession().With("COMPONENTID", "12").Play("comp 9 1 0", "wait 1000", "hold 157", "press 173", "state",
