@@ -18,7 +18,6 @@ namespace GTA
             public Vector3 Position;
             public string Plate;
             public bool Wanted;
-            public int NoCollisionWith;
             public BlipState Blip;
         }
 
@@ -360,9 +359,7 @@ namespace GTA
                     Find(I(a[0])).Position = Find(I(a[1])).Position + new Vector3(F(a[3]), F(a[4]), F(a[5]));
                     return null;
                 case Hash.DETACH_ENTITY:
-                    return null;
                 case Hash.SET_ENTITY_NO_COLLISION_ENTITY:
-                    Find(I(a[0])).NoCollisionWith = I(a[1]);
                     return null;
                 case Hash.IS_ENTITY_VISIBLE:
                     return Find(I(a[0])) != null;
