@@ -129,7 +129,7 @@ namespace BackpackInventory
                 if (Function.Call<int>(Hash.GET_PED_PARACHUTE_STATE, Game.Player.Character) != -1 || Function.Call<bool>(Hash.IS_PED_IN_PARACHUTE_FREE_FALL, Game.Player.Character) || Function.Call<bool>(Hash._GET_IS_PED_GADGET_EQUIPPED, Game.Player.Character, 0xFBAB5776) == true)
                 {
                     // Loading Data from the settings
-                    if (Game.Player.Character.Model.Hash == (int)GetHashKey("PLAYER_ZERO"))
+                    if (Game.Player.Character.Model.Hash == GetHashKey("PLAYER_ZERO"))
                     {
                         // The component id is read as an int, turned into a string and then parsed
                         // back. The default is 10 when the key is missing.
@@ -153,7 +153,7 @@ namespace BackpackInventory
                         DufflebagCheckOn();
                         if (config.GetValue<bool>("SETTINGS", "DUFFLEBAG", true)) Function.Call(Hash.SET_PED_COMPONENT_VARIATION, Game.Player.Character, 9, 0, 0); //Way for MM Duffle Bag, remove dufflebag before roping 
                     }
-                    else if (Game.Player.Character.Model.Hash == (int)GetHashKey("PLAYER_ONE"))
+                    else if (Game.Player.Character.Model.Hash == GetHashKey("PLAYER_ONE"))
                     {
                         string BAGXMLCOMPONENTID = config.GetValue<int>("FRANKLINS BAG", "COMPONENTID", 10).ToString();
                         UserBag = Function.Call<int>(Hash.GET_PED_TEXTURE_VARIATION, Game.Player.Character, int.Parse(BAGXMLCOMPONENTID));
@@ -171,7 +171,7 @@ namespace BackpackInventory
                         DufflebagCheckOn();
                         if (config.GetValue<bool>("SETTINGS", "DUFFLEBAG", true)) Function.Call(Hash.SET_PED_COMPONENT_VARIATION, Game.Player.Character, 9, 0, 0); //Way for Frankline Duffle Bag, remove dufflebag before roping
                     }
-                    else if (Game.Player.Character.Model.Hash == (int)GetHashKey("PLAYER_TWO"))
+                    else if (Game.Player.Character.Model.Hash == GetHashKey("PLAYER_TWO"))
                     {
                         string BAGXMLCOMPONENTID = config.GetValue<int>("TREVORS BAG", "COMPONENTID", 10).ToString();
                         UserBag = Function.Call<int>(Hash.GET_PED_TEXTURE_VARIATION, Game.Player.Character, int.Parse(BAGXMLCOMPONENTID));
@@ -190,7 +190,7 @@ namespace BackpackInventory
                         if (config.GetValue<bool>("SETTINGS", "DUFFLEBAG", true)) Function.Call(Hash.SET_PED_COMPONENT_VARIATION, Game.Player.Character, 9, 0, 0);//Way for Trevor's Dufflebag, remove the Dufflebag before roping 
 
                     }
-                    else if (Game.Player.Character.Model.Hash == (int)GetHashKey("mp_m_freemode_01"))
+                    else if (Game.Player.Character.Model.Hash == GetHashKey("mp_m_freemode_01"))
                     {
                         string BAGXMLCOMPONENTID = config.GetValue<int>("MPS BAG", "COMPONENTID", 10).ToString();
                         UserBag = Function.Call<int>(Hash.GET_PED_TEXTURE_VARIATION, Game.Player.Character, int.Parse(BAGXMLCOMPONENTID));
@@ -208,7 +208,7 @@ namespace BackpackInventory
                         DufflebagCheckOn();
                         if (config.GetValue<bool>("SETTINGS", "DUFFLEBAG", true)) Function.Call(Hash.SET_PED_COMPONENT_VARIATION, Game.Player.Character, 9, 0, 0); //Way for MP Dufflebags, remove the Dufflebag before roping     
                     }
-                    else if (Game.Player.Character.Model.Hash == (int)GetHashKey("mp_f_freemode_01"))
+                    else if (Game.Player.Character.Model.Hash == GetHashKey("mp_f_freemode_01"))
                     {
                         // The female freemode branch reads the same "MPS BAG" section as the male
                         // one, so both MP models share one bag setting.
@@ -265,7 +265,7 @@ namespace BackpackInventory
                     // The helmet state is applied again every second from the helmet0–helmet3
                     // flags, so the game cannot drop it on its own. The freemode male and female
                     // models share helmet3.
-                    if (Game.Player.Character.Model.Hash == (int)GetHashKey("PLAYER_ZERO"))
+                    if (Game.Player.Character.Model.Hash == GetHashKey("PLAYER_ZERO"))
                     {
                         if (helmet0)
                         {
@@ -278,7 +278,7 @@ namespace BackpackInventory
                             Function.Call(Hash.REMOVE_PED_HELMET, Game.Player.Character, true);
                         }
                     }
-                    if (Game.Player.Character.Model.Hash == (int)GetHashKey("PLAYER_ONE"))
+                    if (Game.Player.Character.Model.Hash == GetHashKey("PLAYER_ONE"))
                     {
                         if (helmet1)
                         {
@@ -292,7 +292,7 @@ namespace BackpackInventory
                         }
                     }
 
-                    if (Game.Player.Character.Model.Hash == (int)GetHashKey("PLAYER_TWO"))
+                    if (Game.Player.Character.Model.Hash == GetHashKey("PLAYER_TWO"))
                     {
                         if (helmet2)
                         {
@@ -306,7 +306,7 @@ namespace BackpackInventory
                         }
                     }
 
-                    if (Game.Player.Character.Model.Hash == (int)GetHashKey("mp_m_freemode_01"))
+                    if (Game.Player.Character.Model.Hash == GetHashKey("mp_m_freemode_01"))
                     {
                         if (helmet3)
                         {
@@ -320,7 +320,7 @@ namespace BackpackInventory
                         }
                     }
 
-                    if (Game.Player.Character.Model.Hash == (int)GetHashKey("mp_f_freemode_01"))
+                    if (Game.Player.Character.Model.Hash == GetHashKey("mp_f_freemode_01"))
                     {
                         if (helmet3)
                         {
@@ -352,19 +352,19 @@ namespace BackpackInventory
 
 
                 //toggle barg on be default for current players
-                if (Game.Player.Character.Model.Hash == (int)GetHashKey("PLAYER_ZERO") && Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, config.GetValue<int>("MICHAELES BAG", "COMPONENTID", 10)) == config.GetValue<int>("MICHAELES BAG", "MODEL", 8))
+                if (Game.Player.Character.Model.Hash == GetHashKey("PLAYER_ZERO") && Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, config.GetValue<int>("MICHAELES BAG", "COMPONENTID", 10)) == config.GetValue<int>("MICHAELES BAG", "MODEL", 8))
                 {
                     string BAGXMLCOMPONENTID = config.GetValue<int>("MICHAELES BAG", "COMPONENTID", 10).ToString();
                     UserBag = Function.Call<int>(Hash.GET_PED_TEXTURE_VARIATION, Game.Player.Character, int.Parse(BAGXMLCOMPONENTID));
                 }
 
-                if (Game.Player.Character.Model.Hash == (int)GetHashKey("PLAYER_ONE") && Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, config.GetValue<int>("FRANKLINS BAG", "COMPONENTID", 10)) == config.GetValue<int>("FRANKLINS BAG", "MODEL", 10))
+                if (Game.Player.Character.Model.Hash == GetHashKey("PLAYER_ONE") && Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, config.GetValue<int>("FRANKLINS BAG", "COMPONENTID", 10)) == config.GetValue<int>("FRANKLINS BAG", "MODEL", 10))
                 {
                     string BAGXMLCOMPONENTID = config.GetValue<int>("FRANKLINS BAG", "COMPONENTID", 10).ToString();
                     UserBag = Function.Call<int>(Hash.GET_PED_TEXTURE_VARIATION, Game.Player.Character, int.Parse(BAGXMLCOMPONENTID));
                 }
 
-                if (Game.Player.Character.Model.Hash == (int)GetHashKey("PLAYER_TWO") && Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, config.GetValue<int>("TREVORS BAG", "COMPONENTID", 10)) == config.GetValue<int>("TREVORS BAG", "MODEL", 10))
+                if (Game.Player.Character.Model.Hash == GetHashKey("PLAYER_TWO") && Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, config.GetValue<int>("TREVORS BAG", "COMPONENTID", 10)) == config.GetValue<int>("TREVORS BAG", "MODEL", 10))
                 {
                     string BAGXMLCOMPONENTID = config.GetValue<int>("TREVORS BAG", "COMPONENTID", 10).ToString();
                     UserBag = Function.Call<int>(Hash.GET_PED_TEXTURE_VARIATION, Game.Player.Character, int.Parse(BAGXMLCOMPONENTID));
@@ -373,13 +373,13 @@ namespace BackpackInventory
                 // The MP checks read COMPONENTID with a default of 5 and MODEL with a default of
                 // 39, while their ToString lines use a default of 10. This only matters when the
                 // key is missing from the config.
-                if (Game.Player.Character.Model.Hash == (int)GetHashKey("mp_m_freemode_01") && Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, config.GetValue<int>("MPS BAG", "COMPONENTID", 5)) == config.GetValue<int>("MPS BAG", "MODEL", 39))
+                if (Game.Player.Character.Model.Hash == GetHashKey("mp_m_freemode_01") && Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, config.GetValue<int>("MPS BAG", "COMPONENTID", 5)) == config.GetValue<int>("MPS BAG", "MODEL", 39))
                 {
                     string BAGXMLCOMPONENTID = config.GetValue<int>("MPS BAG", "COMPONENTID", 10).ToString();
                     UserBag = Function.Call<int>(Hash.GET_PED_TEXTURE_VARIATION, Game.Player.Character, int.Parse(BAGXMLCOMPONENTID));
                 }
 
-                if (Game.Player.Character.Model.Hash == (int)GetHashKey("mp_f_freemode_01") && Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, config.GetValue<int>("MPS BAG", "COMPONENTID", 5)) == config.GetValue<int>("MPS BAG", "MODEL", 39))
+                if (Game.Player.Character.Model.Hash == GetHashKey("mp_f_freemode_01") && Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, config.GetValue<int>("MPS BAG", "COMPONENTID", 5)) == config.GetValue<int>("MPS BAG", "MODEL", 39))
                 {
                     string BAGXMLCOMPONENTID = config.GetValue<int>("MPS BAG", "COMPONENTID", 10).ToString();
                     UserBag = Function.Call<int>(Hash.GET_PED_TEXTURE_VARIATION, Game.Player.Character, int.Parse(BAGXMLCOMPONENTID));
@@ -389,7 +389,7 @@ namespace BackpackInventory
 
                 // Store whether each character's bag is worn
 
-                if (Game.Player.Character.Model.Hash == (int)GetHashKey("PLAYER_ZERO"))
+                if (Game.Player.Character.Model.Hash == GetHashKey("PLAYER_ZERO"))
                 {
                     if (Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, config.GetValue<int>("MICHAELES BAG", "COMPONENTID", 10)) == config.GetValue<int>("MICHAELES BAG", "MODEL", 8))
                     {
@@ -416,7 +416,7 @@ namespace BackpackInventory
 
                 // The character blocks are not in the order ZERO, ONE, TWO. Only one model can
                 // match at a time, so the order makes no difference.
-                if (Game.Player.Character.Model.Hash == (int)GetHashKey("PLAYER_TWO"))
+                if (Game.Player.Character.Model.Hash == GetHashKey("PLAYER_TWO"))
                 {
                     if (Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, config.GetValue<int>("TREVORS BAG", "COMPONENTID", 10)) == config.GetValue<int>("TREVORS BAG", "MODEL", 10))
                     {
@@ -439,7 +439,7 @@ namespace BackpackInventory
                     }
                 }
 
-                if (Game.Player.Character.Model.Hash == (int)GetHashKey("PLAYER_ONE"))
+                if (Game.Player.Character.Model.Hash == GetHashKey("PLAYER_ONE"))
                 {
                     if (Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, config.GetValue<int>("FRANKLINS BAG", "COMPONENTID", 10)) == config.GetValue<int>("FRANKLINS BAG", "MODEL", 10))
                     {
@@ -462,7 +462,7 @@ namespace BackpackInventory
                     }
                 }
 
-                if (Game.Player.Character.Model.Hash == (int)GetHashKey("mp_m_freemode_01"))
+                if (Game.Player.Character.Model.Hash == GetHashKey("mp_m_freemode_01"))
                 {
                     // Both MP models write MP_BAG_STAT, so switching between them carries the worn
                     // state across.
@@ -487,7 +487,7 @@ namespace BackpackInventory
                     }
                 }
 
-                if (Game.Player.Character.Model.Hash == (int)GetHashKey("mp_f_freemode_01"))
+                if (Game.Player.Character.Model.Hash == GetHashKey("mp_f_freemode_01"))
                 {
                     if (Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, config.GetValue<int>("MPS BAG", "COMPONENTID", 5)) == config.GetValue<int>("MPS BAG", "MODEL", 39))
                     {
@@ -511,7 +511,7 @@ namespace BackpackInventory
                 }
 
                 //Start of: NO BAG (current player) - dropping the weapons that are not selected.                
-                if (Game.Player.Character.Model.Hash == (int)GetHashKey("PLAYER_ZERO"))
+                if (Game.Player.Character.Model.Hash == GetHashKey("PLAYER_ZERO"))
                 {
                     // While the phone is open or the player is seated in a vehicle, weapons are
                     // neither dropped nor is the speed changed.
@@ -549,7 +549,7 @@ namespace BackpackInventory
                         }
                     }
                 }
-                if (Game.Player.Character.Model.Hash == (int)GetHashKey("PLAYER_ONE"))
+                if (Game.Player.Character.Model.Hash == GetHashKey("PLAYER_ONE"))
                 {
                     if (!Function.Call<bool>(Hash.IS_PED_RUNNING_MOBILE_PHONE_TASK, Game.Player.Character) && !Game.Player.Character.IsSittingInVehicle())
                     {
@@ -575,7 +575,7 @@ namespace BackpackInventory
                         }
                     }
                 }
-                if (Game.Player.Character.Model.Hash == (int)GetHashKey("PLAYER_TWO"))
+                if (Game.Player.Character.Model.Hash == GetHashKey("PLAYER_TWO"))
                 {
                     if (!Function.Call<bool>(Hash.IS_PED_RUNNING_MOBILE_PHONE_TASK, Game.Player.Character) && !Game.Player.Character.IsSittingInVehicle())
                     {
@@ -599,7 +599,7 @@ namespace BackpackInventory
                         }
                     }
                 }
-                if (Game.Player.Character.Model.Hash == (int)GetHashKey("mp_m_freemode_01"))
+                if (Game.Player.Character.Model.Hash == GetHashKey("mp_m_freemode_01"))
                 {
                     if (!Function.Call<bool>(Hash.IS_PED_RUNNING_MOBILE_PHONE_TASK, Game.Player.Character) && !Game.Player.Character.IsSittingInVehicle())
                     {
@@ -625,7 +625,7 @@ namespace BackpackInventory
                         }
                     }
                 }
-                if (Game.Player.Character.Model.Hash == (int)GetHashKey("mp_f_freemode_01"))
+                if (Game.Player.Character.Model.Hash == GetHashKey("mp_f_freemode_01"))
                 {
                     if (!Function.Call<bool>(Hash.IS_PED_RUNNING_MOBILE_PHONE_TASK, Game.Player.Character) && !Game.Player.Character.IsSittingInVehicle())
                     {
@@ -654,7 +654,7 @@ namespace BackpackInventory
 
 
                 // Find Bag
-                if (Game.Player.Character.Model.Hash == (int)GetHashKey("PLAYER_ZERO"))
+                if (Game.Player.Character.Model.Hash == GetHashKey("PLAYER_ZERO"))
                 {
                     if (config.GetValue<bool>("SETTINGS", "MICHAELES_BAG_STAT", false))
                     {
@@ -662,7 +662,7 @@ namespace BackpackInventory
                         DufflebagCheckOn();
                     }
                 }
-                else if (Game.Player.Character.Model.Hash == (int)GetHashKey("PLAYER_ONE"))
+                else if (Game.Player.Character.Model.Hash == GetHashKey("PLAYER_ONE"))
                 {
                     if (config.GetValue<bool>("SETTINGS", "FRANKLINS_BAG_STAT", false))
                     {
@@ -671,7 +671,7 @@ namespace BackpackInventory
                     }
 
                 }
-                else if (Game.Player.Character.Model.Hash == (int)GetHashKey("PLAYER_TWO"))
+                else if (Game.Player.Character.Model.Hash == GetHashKey("PLAYER_TWO"))
                 {
                     if (config.GetValue<bool>("SETTINGS", "TREVORS_BAG_STAT", false))
                     {
@@ -680,7 +680,7 @@ namespace BackpackInventory
                     }
 
                 }
-                else if (Game.Player.Character.Model.Hash == (int)GetHashKey("mp_m_freemode_01"))
+                else if (Game.Player.Character.Model.Hash == GetHashKey("mp_m_freemode_01"))
                 {
                     if (config.GetValue<bool>("SETTINGS", "MP_BAG_STAT", false))
                     {
@@ -689,7 +689,7 @@ namespace BackpackInventory
                     }
 
                 }
-                else if (Game.Player.Character.Model.Hash == (int)GetHashKey("mp_f_freemode_01"))
+                else if (Game.Player.Character.Model.Hash == GetHashKey("mp_f_freemode_01"))
                 {
                     if (config.GetValue<bool>("SETTINGS", "MP_BAG_STAT", false))
                     {
@@ -701,7 +701,7 @@ namespace BackpackInventory
 
 
                 //Blip For MPS Bags
-                if (Game.Player.Character.Model.Hash == (int)GetHashKey("PLAYER_ZERO"))
+                if (Game.Player.Character.Model.Hash == GetHashKey("PLAYER_ZERO"))
                 {
                     // A vehicle is recognised as the one holding the bag by its plate text alone.
                     // Any vehicle with the same plate will match.
@@ -741,7 +741,7 @@ namespace BackpackInventory
                         }
                     }
                 }
-                else if (Game.Player.Character.Model.Hash == (int)GetHashKey("PLAYER_ONE"))
+                else if (Game.Player.Character.Model.Hash == GetHashKey("PLAYER_ONE"))
                 {
                     if (Game.Player.Character.IsSittingInVehicle() && config.GetValue<string>("SETTINGS", "SAVED_VEH_FRANKLINS", "") == Function.Call<string>(Hash.GET_VEHICLE_NUMBER_PLATE_TEXT, Game.Player.Character.CurrentVehicle))
                     {
@@ -772,7 +772,7 @@ namespace BackpackInventory
                         }
                     }
                 }
-                else if (Game.Player.Character.Model.Hash == (int)GetHashKey("PLAYER_TWO"))
+                else if (Game.Player.Character.Model.Hash == GetHashKey("PLAYER_TWO"))
                 {
                     if (Game.Player.Character.IsSittingInVehicle() && config.GetValue<string>("SETTINGS", "SAVED_VEH_TREVORS", "") == Function.Call<string>(Hash.GET_VEHICLE_NUMBER_PLATE_TEXT, Game.Player.Character.CurrentVehicle))
                     {
@@ -804,7 +804,7 @@ namespace BackpackInventory
                         }
                     }
                 }
-                else if (Game.Player.Character.Model.Hash == (int)GetHashKey("mp_m_freemode_01"))
+                else if (Game.Player.Character.Model.Hash == GetHashKey("mp_m_freemode_01"))
                 {
                     if (Game.Player.Character.IsSittingInVehicle() && config.GetValue<string>("SETTINGS", "SAVED_VEH_MPS", "") == Function.Call<string>(Hash.GET_VEHICLE_NUMBER_PLATE_TEXT, Game.Player.Character.CurrentVehicle))
                     {
@@ -837,7 +837,7 @@ namespace BackpackInventory
                     }
                 }
 
-                else if (Game.Player.Character.Model.Hash == (int)GetHashKey("mp_f_freemode_01"))
+                else if (Game.Player.Character.Model.Hash == GetHashKey("mp_f_freemode_01"))
                 {
                     if (Game.Player.Character.IsSittingInVehicle() && config.GetValue<string>("SETTINGS", "SAVED_VEH_MPS", "") == Function.Call<string>(Hash.GET_VEHICLE_NUMBER_PLATE_TEXT, Game.Player.Character.CurrentVehicle))
                     {
@@ -876,7 +876,7 @@ namespace BackpackInventory
             // In-Game commands
             if (Function.Call<bool>(Hash.IS_CONTROL_PRESSED, 0, config.GetValue<int>("CONTROLS", "BACKPACK_MENU1", 157)) == true && Function.Call<bool>(Hash.IS_PED_RUNNING_MOBILE_PHONE_TASK, Game.Player.Character) == false && Function.Call<bool>(Hash.IS_PED_RUNNING_RAGDOLL_TASK, Game.Player.Character) == false && Function.Call<bool>(Hash.IS_THIS_MODEL_A_QUADBIKE, Function.Call<int>(Hash.GET_ENTITY_MODEL, Game.Player.Character.CurrentVehicle)) == false && Function.Call<bool>(Hash.IS_THIS_MODEL_A_BICYCLE, Function.Call<int>(Hash.GET_ENTITY_MODEL, Game.Player.Character.CurrentVehicle)) == false && Function.Call<bool>(Hash.IS_PED_ON_ANY_BIKE, Game.Player.Character) == false)
             {
-                if (Game.Player.Character.Model.Hash == (int)GetHashKey("PLAYER_ZERO"))
+                if (Game.Player.Character.Model.Hash == GetHashKey("PLAYER_ZERO"))
                 {
 
                     if (Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, config.GetValue<int>("MICHAELES BAG", "COMPONENTID", 10)) != config.GetValue<int>("MICHAELES BAG", "MODEL", 10) && Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, 9) != 1 && Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, 9) != 2 && Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, 9) != 5 && Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, 9) != 9 && Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, 9) != 10 && Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, 9) != 11 && Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, 9) != 12 && !Game.Player.Character.IsInVehicle())
@@ -892,7 +892,7 @@ namespace BackpackInventory
                 }
 
 
-                if (Game.Player.Character.Model.Hash == (int)GetHashKey("PLAYER_ONE"))
+                if (Game.Player.Character.Model.Hash == GetHashKey("PLAYER_ONE"))
                 {
                     if (Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, config.GetValue<int>("FRANKLINS BAG", "COMPONENTID", 10)) != config.GetValue<int>("FRANKLINS BAG", "MODEL", 10) && Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, 9) != 1 && Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, 9) != 6 && Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, 8) != 1 && config.GetValue<bool>("Settings", "HINT_TOGGLE", true) && !Game.Player.Character.IsInVehicle())
                     {
@@ -902,7 +902,7 @@ namespace BackpackInventory
                     }
                 }
 
-                if (Game.Player.Character.Model.Hash == (int)GetHashKey("PLAYER_TWO"))
+                if (Game.Player.Character.Model.Hash == GetHashKey("PLAYER_TWO"))
                 {
                     if (Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, config.GetValue<int>("TREVORS BAG", "COMPONENTID", 10)) != config.GetValue<int>("TREVORS BAG", "MODEL", 10) && Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, 9) != 1 && Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, 9) != 4 && Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, 8) != 3 && config.GetValue<bool>("Settings", "HINT_TOGGLE", true) && !Game.Player.Character.IsInVehicle())
                     {
@@ -912,7 +912,7 @@ namespace BackpackInventory
                     }
                 }
 
-                if (Game.Player.Character.Model.Hash == (int)GetHashKey("mp_m_freemode_01"))
+                if (Game.Player.Character.Model.Hash == GetHashKey("mp_m_freemode_01"))
                 {
                     if (Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, config.GetValue<int>("MPS BAG", "COMPONENTID", 5)) != config.GetValue<int>("MPS BAG", "MODEL", 39) && Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, 5) != 40 && Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, 5) != 41 && Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, 5) != 44 && Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, 5) != 45 && config.GetValue<bool>("Settings", "HINT_TOGGLE", true) && !Game.Player.Character.IsInVehicle())
                     {
@@ -922,7 +922,7 @@ namespace BackpackInventory
                     }
                 }
 
-                if (Game.Player.Character.Model.Hash == (int)GetHashKey("mp_f_freemode_01"))
+                if (Game.Player.Character.Model.Hash == GetHashKey("mp_f_freemode_01"))
                 {
                     if (Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, config.GetValue<int>("MPS BAG", "COMPONENTID", 5)) != config.GetValue<int>("MPS BAG", "MODEL", 39) && Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, 5) != 40 && Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, 5) != 41 && Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, 5) != 44 && Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, 5) != 45 && config.GetValue<bool>("Settings", "HINT_TOGGLE", true) && !Game.Player.Character.IsInVehicle())
                     {
@@ -960,7 +960,7 @@ namespace BackpackInventory
                 // play, so the two do not conflict.
                 if (!Function.Call<bool>(Hash.IS_ENTITY_PLAYING_ANIM, Game.Player.Character, "amb@world_human_smoking@male@male_b@idle_a", "idle_a", 3) && !Function.Call<bool>(Hash.IS_ENTITY_PLAYING_ANIM, Game.Player.Character, "amb@world_human_smoking@male@male_a@enter", "enter", 3) && !Function.Call<bool>(Hash.IS_ENTITY_PLAYING_ANIM, Game.Player.Character, "amb@world_human_smoking@male@male_a@exit", "exit", 3) && !Function.Call<bool>(Hash.IS_ENTITY_PLAYING_ANIM, Game.Player.Character, "reaction@intimidation@cop@unarmed", "intro", 3) && !Function.Call<bool>(Hash.IS_ENTITY_PLAYING_ANIM, Game.Player.Character, "reaction@intimidation@cop@unarmed", "outro", 3))
                 {
-                    if (Game.Player.Character.Model.Hash == (int)GetHashKey("PLAYER_ZERO"))
+                    if (Game.Player.Character.Model.Hash == GetHashKey("PLAYER_ZERO"))
                     {
 
                         if (!Function.Call<bool>(Hash.IS_PED_RUNNING_MOBILE_PHONE_TASK, Game.Player.Character) && !Function.Call<bool>(Hash.IS_PED_RUNNING_RAGDOLL_TASK, Game.Player.Character) && !Function.Call<bool>(Hash.IS_PLAYER_FREE_AIMING, Game.Player) && Game.Player.Character.IsOnFoot && !Function.Call<bool>(Hash.IS_CUTSCENE_PLAYING))
@@ -1011,7 +1011,7 @@ namespace BackpackInventory
                     }
 
 
-                    if (Game.Player.Character.Model.Hash == (int)GetHashKey("PLAYER_ONE"))
+                    if (Game.Player.Character.Model.Hash == GetHashKey("PLAYER_ONE"))
                     {
                         if (!Function.Call<bool>(Hash.IS_PED_RUNNING_MOBILE_PHONE_TASK, Game.Player.Character) && !Function.Call<bool>(Hash.IS_PED_RUNNING_RAGDOLL_TASK, Game.Player.Character) && !Function.Call<bool>(Hash.IS_PLAYER_FREE_AIMING, Game.Player) && Game.Player.Character.IsOnFoot && !Function.Call<bool>(Hash.IS_CUTSCENE_PLAYING))
                         {
@@ -1048,7 +1048,7 @@ namespace BackpackInventory
                     }
 
 
-                    if (Game.Player.Character.Model.Hash == (int)GetHashKey("PLAYER_TWO"))
+                    if (Game.Player.Character.Model.Hash == GetHashKey("PLAYER_TWO"))
                     {
                         if (!Function.Call<bool>(Hash.IS_PED_RUNNING_MOBILE_PHONE_TASK, Game.Player.Character) && !Function.Call<bool>(Hash.IS_PED_RUNNING_RAGDOLL_TASK, Game.Player.Character) && !Function.Call<bool>(Hash.IS_PLAYER_FREE_AIMING, Game.Player) && Game.Player.Character.IsOnFoot && !Function.Call<bool>(Hash.IS_CUTSCENE_PLAYING))
                         {
@@ -1084,7 +1084,7 @@ namespace BackpackInventory
                         }
                     }
 
-                    if (Game.Player.Character.Model.Hash == (int)GetHashKey("mp_m_freemode_01"))
+                    if (Game.Player.Character.Model.Hash == GetHashKey("mp_m_freemode_01"))
                     {
                         if (!Function.Call<bool>(Hash.IS_PED_RUNNING_MOBILE_PHONE_TASK, Game.Player.Character) && !Function.Call<bool>(Hash.IS_PED_RUNNING_RAGDOLL_TASK, Game.Player.Character) && !Function.Call<bool>(Hash.IS_PLAYER_FREE_AIMING, Game.Player) && Game.Player.Character.IsOnFoot && !Function.Call<bool>(Hash.IS_CUTSCENE_PLAYING))
                         {
@@ -1124,7 +1124,7 @@ namespace BackpackInventory
                     // models.
                     if (config.GetValue<bool>("SETTINGS", "MP_BAG_STAT", false))
                     {
-                        if (Game.Player.Character.Model.Hash == (int)GetHashKey("mp_f_freemode_01"))
+                        if (Game.Player.Character.Model.Hash == GetHashKey("mp_f_freemode_01"))
                         {
                             if (!Function.Call<bool>(Hash.IS_PED_RUNNING_MOBILE_PHONE_TASK, Game.Player.Character) && !Function.Call<bool>(Hash.IS_PED_RUNNING_RAGDOLL_TASK, Game.Player.Character) && !Function.Call<bool>(Hash.IS_PLAYER_FREE_AIMING, Game.Player) && Game.Player.Character.IsOnFoot && !Function.Call<bool>(Hash.IS_CUTSCENE_PLAYING))
                             {
@@ -1178,7 +1178,7 @@ namespace BackpackInventory
                 // keeps it apart from the strap menu.
                 if (Function.Call<bool>(Hash.IS_CONTROL_PRESSED, 0, config.GetValue<int>("CONTROLS", "BACKPACK_MENU1", 157)) == true && Function.Call<bool>(Hash.IS_CONTROL_PRESSED, 0, config.GetValue<int>("CONTROLS", "BACKPACK_MENU2", 73)) == false && Function.Call<bool>(Hash.IS_PED_RUNNING_MOBILE_PHONE_TASK, Game.Player.Character) == false && Function.Call<bool>(Hash.IS_PED_RUNNING_RAGDOLL_TASK, Game.Player.Character) == false && Function.Call<bool>(Hash.IS_PLAYER_FREE_AIMING, Game.Player) == false && Function.Call<bool>(Hash.IS_PED_SITTING_IN_ANY_VEHICLE, Game.Player.Character) == false)
                 {
-                    if (Game.Player.Character.Model.Hash == (int)GetHashKey("PLAYER_ZERO"))
+                    if (Game.Player.Character.Model.Hash == GetHashKey("PLAYER_ZERO"))
                     {
                         if (Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, config.GetValue<int>("MICHAELES BAG", "COMPONENTID", 10)) == config.GetValue<int>("MICHAELES BAG", "MODEL", 10) || Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, 9) == 1 || Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, 9) == 2 || Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, 9) == 5 || Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, 9) == 9 || Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, 9) == 10 || Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, 9) == 11 || Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, 9) == 12)
                         {
@@ -1230,7 +1230,7 @@ namespace BackpackInventory
                             }
                         }
                     }
-                    if (Game.Player.Character.Model.Hash == (int)GetHashKey("PLAYER_ONE"))
+                    if (Game.Player.Character.Model.Hash == GetHashKey("PLAYER_ONE"))
                     {
                         if (Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, config.GetValue<int>("FRANKLINS BAG", "COMPONENTID", 10)) == config.GetValue<int>("FRANKLINS BAG", "MODEL", 10) || Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, 9) == 1 || Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, 9) == 6 || Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, 8) == 1)
                         {
@@ -1275,7 +1275,7 @@ namespace BackpackInventory
                         }
                     }
 
-                    if (Game.Player.Character.Model.Hash == (int)GetHashKey("PLAYER_TWO"))
+                    if (Game.Player.Character.Model.Hash == GetHashKey("PLAYER_TWO"))
                     {
                         if (Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, config.GetValue<int>("TREVORS BAG", "COMPONENTID", 10)) == config.GetValue<int>("TREVORS BAG", "MODEL", 10) || Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, 9) == 1 || Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, 9) == 4 || Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, 8) == 3)
                         {
@@ -1321,7 +1321,7 @@ namespace BackpackInventory
                     }
 
 
-                    if (Game.Player.Character.Model.Hash == (int)GetHashKey("mp_m_freemode_01"))
+                    if (Game.Player.Character.Model.Hash == GetHashKey("mp_m_freemode_01"))
                     {
                         if (Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, config.GetValue<int>("MPS BAG", "COMPONENTID", 5)) == config.GetValue<int>("MPS BAG", "MODEL", 39) || Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, 5) == 40 || Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, 5) == 41 || Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, 5) == 44 || Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, 5) == 45)
                         {
@@ -1368,7 +1368,7 @@ namespace BackpackInventory
                         }
                     }
 
-                    if (Game.Player.Character.Model.Hash == (int)GetHashKey("mp_f_freemode_01"))
+                    if (Game.Player.Character.Model.Hash == GetHashKey("mp_f_freemode_01"))
                     {
                         if (Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, config.GetValue<int>("MPS BAG", "COMPONENTID", 5)) == config.GetValue<int>("MPS BAG", "MODEL", 39) || Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, 5) == 40 || Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, 5) == 41 || Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, 5) == 44 || Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, 5) == 45)
                         {
@@ -1419,7 +1419,7 @@ namespace BackpackInventory
             // Strap on
             if (Function.Call<bool>(Hash.IS_CONTROL_PRESSED, 0, config.GetValue<int>("CONTROLS", "BACKPACK_MENU2", 73)) == true && Function.Call<bool>(Hash.IS_CONTROL_PRESSED, 0, config.GetValue<int>("CONTROLS", "BACKPACK_MENU1", 157)) == false && Function.Call<bool>(Hash.IS_PED_RUNNING_MOBILE_PHONE_TASK, Game.Player.Character) == false && Function.Call<bool>(Hash.IS_PED_RUNNING_RAGDOLL_TASK, Game.Player.Character) == false && Function.Call<bool>(Hash.IS_PED_DOING_DRIVEBY, Game.Player.Character) == false && Function.Call<bool>(Hash.IS_PLAYER_FREE_AIMING, Game.Player) == false && !Game.Player.Character.IsSittingInVehicle())
             {
-                if (Game.Player.Character.Model.Hash == (int)GetHashKey("PLAYER_ZERO"))
+                if (Game.Player.Character.Model.Hash == GetHashKey("PLAYER_ZERO"))
                 {
                     if (!Game.Player.Character.IsSittingInVehicle())
                     {
@@ -1444,7 +1444,7 @@ namespace BackpackInventory
                     }
                 }
 
-                if (Game.Player.Character.Model.Hash == (int)GetHashKey("PLAYER_ONE"))
+                if (Game.Player.Character.Model.Hash == GetHashKey("PLAYER_ONE"))
                 {
                     if (!Game.Player.Character.IsSittingInVehicle())
                     {
@@ -1467,7 +1467,7 @@ namespace BackpackInventory
                     }
                 }
 
-                if (Game.Player.Character.Model.Hash == (int)GetHashKey("PLAYER_TWO"))
+                if (Game.Player.Character.Model.Hash == GetHashKey("PLAYER_TWO"))
                 {
                     if (!Game.Player.Character.IsSittingInVehicle())
                     {
@@ -1490,7 +1490,7 @@ namespace BackpackInventory
                     }
                 }
 
-                if (Game.Player.Character.Model.Hash == (int)GetHashKey("mp_m_freemode_01"))
+                if (Game.Player.Character.Model.Hash == GetHashKey("mp_m_freemode_01"))
                 {
                     if (!Game.Player.Character.IsSittingInVehicle())
                     {
@@ -1513,7 +1513,7 @@ namespace BackpackInventory
                     }
                 }
 
-                if (Game.Player.Character.Model.Hash == (int)GetHashKey("mp_f_freemode_01"))
+                if (Game.Player.Character.Model.Hash == GetHashKey("mp_f_freemode_01"))
                 {
                     if (!Game.Player.Character.IsSittingInVehicle())
                     {
@@ -1549,7 +1549,7 @@ namespace BackpackInventory
                 }
 
 
-                if (Game.Player.Character.Model.Hash == (int)GetHashKey("PLAYER_ZERO"))
+                if (Game.Player.Character.Model.Hash == GetHashKey("PLAYER_ZERO"))
                 {
                     if (config.GetValue<bool>("SETTINGS", "MICHAELES_BAG_STAT", false))
                     {
@@ -1560,7 +1560,7 @@ namespace BackpackInventory
                     }
                 }
 
-                if (Game.Player.Character.Model.Hash == (int)GetHashKey("PLAYER_ONE"))
+                if (Game.Player.Character.Model.Hash == GetHashKey("PLAYER_ONE"))
                 {
                     if (config.GetValue<bool>("SETTINGS", "FRANKLINS_BAG_STAT", false))
                     {
@@ -1571,7 +1571,7 @@ namespace BackpackInventory
                     }
                 }
 
-                if (Game.Player.Character.Model.Hash == (int)GetHashKey("PLAYER_TWO"))
+                if (Game.Player.Character.Model.Hash == GetHashKey("PLAYER_TWO"))
                 {
                     if (config.GetValue<bool>("SETTINGS", "TREVORS_BAG_STAT", false))
                     {
@@ -1582,7 +1582,7 @@ namespace BackpackInventory
                     }
                 }
 
-                if (Game.Player.Character.Model.Hash == (int)GetHashKey("mp_m_freemode_01"))
+                if (Game.Player.Character.Model.Hash == GetHashKey("mp_m_freemode_01"))
                 {
                     if (config.GetValue<bool>("SETTINGS", "MP_BAG_STAT", false))
                     {
@@ -1593,7 +1593,7 @@ namespace BackpackInventory
                     }
                 }
 
-                if (Game.Player.Character.Model.Hash == (int)GetHashKey("mp_f_freemode_01"))
+                if (Game.Player.Character.Model.Hash == GetHashKey("mp_f_freemode_01"))
                 {
                     if (config.GetValue<bool>("SETTINGS", "MP_BAG_STAT", false))
                     {
@@ -1629,7 +1629,7 @@ namespace BackpackInventory
                     // if that work is interrupted.
                     if (config.GetValue<bool>("SETTINGS", "MICHAELES_BAG_STAT", false))
                     {
-                        if (Game.Player.Character.Model.Hash == (int)GetHashKey("PLAYER_ZERO"))
+                        if (Game.Player.Character.Model.Hash == GetHashKey("PLAYER_ZERO"))
                         {
                             // On this path markedVehicle0 is set after the plate is saved, while
                             // the other models set it after clearing the flag. All of these writes
@@ -1664,7 +1664,7 @@ namespace BackpackInventory
 
                     if (config.GetValue<bool>("SETTINGS", "FRANKLINS_BAG_STAT", false))
                     {
-                        if (Game.Player.Character.Model.Hash == (int)GetHashKey("PLAYER_ONE"))
+                        if (Game.Player.Character.Model.Hash == GetHashKey("PLAYER_ONE"))
                         {
                             config.SetValue<string>("SETTINGS", "SAVED_VEH_FRANKLINS", Function.Call<string>(Hash.GET_VEHICLE_NUMBER_PLATE_TEXT, Game.Player.Character.CurrentVehicle));
                             config.SetValue<bool>("SETTINGS", "FRANKLINS_BAG_STAT", false);
@@ -1696,7 +1696,7 @@ namespace BackpackInventory
 
                     if (config.GetValue<bool>("SETTINGS", "TREVORS_BAG_STAT", false))
                     {
-                        if (Game.Player.Character.Model.Hash == (int)GetHashKey("PLAYER_TWO"))
+                        if (Game.Player.Character.Model.Hash == GetHashKey("PLAYER_TWO"))
                         {
                             config.SetValue<string>("SETTINGS", "SAVED_VEH_TREVORS", Function.Call<string>(Hash.GET_VEHICLE_NUMBER_PLATE_TEXT, Game.Player.Character.CurrentVehicle));
                             config.SetValue<bool>("SETTINGS", "TREVORS_BAG_STAT", false);
@@ -1728,7 +1728,7 @@ namespace BackpackInventory
 
                     if (config.GetValue<bool>("SETTINGS", "MP_BAG_STAT", false))
                     {
-                        if (Game.Player.Character.Model.Hash == (int)GetHashKey("mp_m_freemode_01"))
+                        if (Game.Player.Character.Model.Hash == GetHashKey("mp_m_freemode_01"))
                         {
                             config.SetValue<string>("SETTINGS", "SAVED_VEH_MPS", Function.Call<string>(Hash.GET_VEHICLE_NUMBER_PLATE_TEXT, Game.Player.Character.CurrentVehicle));
                             config.SetValue<bool>("SETTINGS", "MP_BAG_STAT", false);
@@ -1760,7 +1760,7 @@ namespace BackpackInventory
 
                     if (config.GetValue<bool>("SETTINGS", "MP_BAG_STAT", false))
                     {
-                        if (Game.Player.Character.Model.Hash == (int)GetHashKey("mp_f_freemode_01"))
+                        if (Game.Player.Character.Model.Hash == GetHashKey("mp_f_freemode_01"))
                         {
                             config.SetValue<string>("SETTINGS", "SAVED_VEH_MPS", Function.Call<string>(Hash.GET_VEHICLE_NUMBER_PLATE_TEXT, Game.Player.Character.CurrentVehicle));
                             config.SetValue<bool>("SETTINGS", "MP_BAG_STAT", false);
@@ -1809,7 +1809,7 @@ namespace BackpackInventory
                         // only while markedVehicle0 is set. After a reload, markedVehicle0 is set
                         // again by the once-a-second blip block, so this works only once that
                         // block has run.
-                        if (Game.Player.Character.Model.Hash == (int)GetHashKey("PLAYER_ZERO") && Function.Call<string>(Hash.GET_VEHICLE_NUMBER_PLATE_TEXT, Game.Player.Character.CurrentVehicle) == vehModelM && markedVehicle0 != null)
+                        if (Game.Player.Character.Model.Hash == GetHashKey("PLAYER_ZERO") && Function.Call<string>(Hash.GET_VEHICLE_NUMBER_PLATE_TEXT, Game.Player.Character.CurrentVehicle) == vehModelM && markedVehicle0 != null)
                         {
                             if (config.GetValue<bool>("SETTINGS", "BLIPS_SHOW", true) && markedVehicle0 != null)
                             {
@@ -1827,7 +1827,7 @@ namespace BackpackInventory
 
                     if (!config.GetValue<bool>("SETTINGS", "FRANKLINS_BAG_STAT", false))
                     {
-                        if (Game.Player.Character.Model.Hash == (int)GetHashKey("PLAYER_ONE") && Function.Call<string>(Hash.GET_VEHICLE_NUMBER_PLATE_TEXT, Game.Player.Character.CurrentVehicle) == vehModelF && markedVehicle1 != null)
+                        if (Game.Player.Character.Model.Hash == GetHashKey("PLAYER_ONE") && Function.Call<string>(Hash.GET_VEHICLE_NUMBER_PLATE_TEXT, Game.Player.Character.CurrentVehicle) == vehModelF && markedVehicle1 != null)
                         {
                             if (config.GetValue<bool>("SETTINGS", "BLIPS_SHOW", true) && markedVehicle1 != null)
                             {
@@ -1844,7 +1844,7 @@ namespace BackpackInventory
 
                     if (!config.GetValue<bool>("SETTINGS", "TREVORS_BAG_STAT", false))
                     {
-                        if (Game.Player.Character.Model.Hash == (int)GetHashKey("PLAYER_TWO") && Function.Call<string>(Hash.GET_VEHICLE_NUMBER_PLATE_TEXT, Game.Player.Character.CurrentVehicle) == vehModelT && markedVehicle2 != null)
+                        if (Game.Player.Character.Model.Hash == GetHashKey("PLAYER_TWO") && Function.Call<string>(Hash.GET_VEHICLE_NUMBER_PLATE_TEXT, Game.Player.Character.CurrentVehicle) == vehModelT && markedVehicle2 != null)
                         {
                             if (config.GetValue<bool>("SETTINGS", "BLIPS_SHOW", true) && markedVehicle2 != null)
                             {
@@ -1860,7 +1860,7 @@ namespace BackpackInventory
 
                     if (!config.GetValue<bool>("SETTINGS", "MP_BAG_STAT", false))
                     {
-                        if (Game.Player.Character.Model.Hash == (int)GetHashKey("mp_m_freemode_01") && Function.Call<string>(Hash.GET_VEHICLE_NUMBER_PLATE_TEXT, Game.Player.Character.CurrentVehicle) == vehModelMP && markedVehicle3 != null)
+                        if (Game.Player.Character.Model.Hash == GetHashKey("mp_m_freemode_01") && Function.Call<string>(Hash.GET_VEHICLE_NUMBER_PLATE_TEXT, Game.Player.Character.CurrentVehicle) == vehModelMP && markedVehicle3 != null)
                         {
                             if (config.GetValue<bool>("SETTINGS", "BLIPS_SHOW", true) && markedVehicle3 != null)
                             {
@@ -1876,7 +1876,7 @@ namespace BackpackInventory
 
                     if (!config.GetValue<bool>("SETTINGS", "MP_BAG_STAT", false))
                     {
-                        if (Game.Player.Character.Model.Hash == (int)GetHashKey("mp_f_freemode_01") && Function.Call<string>(Hash.GET_VEHICLE_NUMBER_PLATE_TEXT, Game.Player.Character.CurrentVehicle) == vehModelMP && markedVehicle3 != null)
+                        if (Game.Player.Character.Model.Hash == GetHashKey("mp_f_freemode_01") && Function.Call<string>(Hash.GET_VEHICLE_NUMBER_PLATE_TEXT, Game.Player.Character.CurrentVehicle) == vehModelMP && markedVehicle3 != null)
                         {
                             if (config.GetValue<bool>("SETTINGS", "BLIPS_SHOW", true) && markedVehicle3 != null)
                             {
@@ -1904,7 +1904,7 @@ namespace BackpackInventory
                     {
                         if (!config.GetValue<bool>("SETTINGS", "MICHAELES_BAG_STAT", false))
                         {
-                            if (Game.Player.Character.Model.Hash == (int)GetHashKey("PLAYER_ZERO"))
+                            if (Game.Player.Character.Model.Hash == GetHashKey("PLAYER_ZERO"))
                             {
                                 // A bag is spawned only when no dropped bag is tracked, so one
                                 // press cannot create several bags.
@@ -1931,7 +1931,7 @@ namespace BackpackInventory
 
                         if (!config.GetValue<bool>("SETTINGS", "FRANKLINS_BAG_STAT", false))
                         {
-                            if (Game.Player.Character.Model.Hash == (int)GetHashKey("PLAYER_ONE"))
+                            if (Game.Player.Character.Model.Hash == GetHashKey("PLAYER_ONE"))
                             {
                                 if (droppedBag == null)
                                 {
@@ -1952,7 +1952,7 @@ namespace BackpackInventory
 
                         if (!config.GetValue<bool>("SETTINGS", "TREVORS_BAG_STAT", false))
                         {
-                            if (Game.Player.Character.Model.Hash == (int)GetHashKey("PLAYER_TWO"))
+                            if (Game.Player.Character.Model.Hash == GetHashKey("PLAYER_TWO"))
                             {
                                 if (droppedBag == null)
                                 {
@@ -1973,7 +1973,7 @@ namespace BackpackInventory
 
                         if (!config.GetValue<bool>("SETTINGS", "MP_BAG_STAT", false))
                         {
-                            if (Game.Player.Character.Model.Hash == (int)GetHashKey("mp_m_freemode_01"))
+                            if (Game.Player.Character.Model.Hash == GetHashKey("mp_m_freemode_01"))
                             {
                                 if (droppedBag == null)
                                 {
@@ -1994,7 +1994,7 @@ namespace BackpackInventory
 
                         if (!config.GetValue<bool>("SETTINGS", "MP_BAG_STAT", false))
                         {
-                            if (Game.Player.Character.Model.Hash == (int)GetHashKey("mp_f_freemode_01"))
+                            if (Game.Player.Character.Model.Hash == GetHashKey("mp_f_freemode_01"))
                             {
                                 if (droppedBag == null)
                                 {
@@ -2018,7 +2018,7 @@ namespace BackpackInventory
                 // Toggle bag drop, remove the bag
                 if (Function.Call<bool>(Hash.IS_CONTROL_JUST_PRESSED, 0, config.GetValue<int>("CONTROLS", "BACKPACK_DOWN_BUTTON", 173)) == true && Function.Call<bool>(Hash.IS_PED_RUNNING_RAGDOLL_TASK, Game.Player.Character) == false)
                 {
-                    if (Game.Player.Character.Model.Hash == (int)GetHashKey("PLAYER_ZERO"))
+                    if (Game.Player.Character.Model.Hash == GetHashKey("PLAYER_ZERO"))
                     {
                         if (config.GetValue<bool>("SETTINGS", "MICHAELES_BAG_STAT", false))
                         {
@@ -2082,7 +2082,7 @@ namespace BackpackInventory
                         }
                     }
 
-                    if (Game.Player.Character.Model.Hash == (int)GetHashKey("PLAYER_ONE"))
+                    if (Game.Player.Character.Model.Hash == GetHashKey("PLAYER_ONE"))
                     {
                         if (config.GetValue<bool>("SETTINGS", "FRANKLINS_BAG_STAT", false))
                         {
@@ -2128,7 +2128,7 @@ namespace BackpackInventory
                         }
                     }
 
-                    if (Game.Player.Character.Model.Hash == (int)GetHashKey("PLAYER_TWO"))
+                    if (Game.Player.Character.Model.Hash == GetHashKey("PLAYER_TWO"))
                     {
                         if (config.GetValue<bool>("SETTINGS", "TREVORS_BAG_STAT", false))
                         {
@@ -2174,7 +2174,7 @@ namespace BackpackInventory
                         }
                     }
 
-                    if (Game.Player.Character.Model.Hash == (int)GetHashKey("mp_m_freemode_01"))
+                    if (Game.Player.Character.Model.Hash == GetHashKey("mp_m_freemode_01"))
                     {
                         if (config.GetValue<bool>("SETTINGS", "MP_BAG_STAT", false))
                         {
@@ -2220,7 +2220,7 @@ namespace BackpackInventory
                         }
                     }
 
-                    if (Game.Player.Character.Model.Hash == (int)GetHashKey("mp_f_freemode_01"))
+                    if (Game.Player.Character.Model.Hash == GetHashKey("mp_f_freemode_01"))
                     {
                         if (config.GetValue<bool>("SETTINGS", "MP_BAG_STAT", false))
                         {

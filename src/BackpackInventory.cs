@@ -17,7 +17,7 @@ namespace BackpackInventory
         /// </summary>
         private int GetHashKey(string value)
         {
-            return Function.Call<int>(Hash.GET_HASH_KEY, new InputArgument[] { value });
+            return Function.Call<int>(Hash.GET_HASH_KEY, value);
         }
         /// <summary>
         /// Loaded once, when the script object is built. The path is relative to the game's working
