@@ -887,7 +887,7 @@ namespace BackpackInventory
                         string conval = ((Inputs)val).ToString();
                         // For ZERO the HINT_TOGGLE setting is not checked, unlike the other four
                         // models.
-                        Hints0(" ~" + conval + "~ Get bag");
+                        Hints(" ~" + conval + "~ Get bag");
                     }
                 }
 
@@ -908,7 +908,7 @@ namespace BackpackInventory
                     {
                         int val = config.GetValue<int>("CONTROLS", "BACKPACK_SELECT_BUTTON", 176);
                         string conval = ((Inputs)val).ToString();
-                        Hints2((" ~" + conval + "~ Get bag"));
+                        Hints((" ~" + conval + "~ Get bag"));
                     }
                 }
 
@@ -918,7 +918,7 @@ namespace BackpackInventory
                     {
                         int val = config.GetValue<int>("CONTROLS", "BACKPACK_SELECT_BUTTON", 176);
                         string conval = ((Inputs)val).ToString();
-                        Hints3((" ~" + conval + "~ Get bag"));
+                        Hints((" ~" + conval + "~ Get bag"));
                     }
                 }
 
@@ -928,7 +928,7 @@ namespace BackpackInventory
                     {
                         int val = config.GetValue<int>("CONTROLS", "BACKPACK_SELECT_BUTTON", 176);
                         string conval = ((Inputs)val).ToString();
-                        Hints4((" ~" + conval + "~ Get bag"));
+                        Hints((" ~" + conval + "~ Get bag"));
                     }
                 }
             }
@@ -1195,17 +1195,17 @@ namespace BackpackInventory
                                 // bag" is shown only while no bag exists on the ground.
                                 if (Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, config.GetValue<int>("MICHAELES BAG", "COMPONENTID", 10)) == config.GetValue<int>("MICHAELES BAG", "MODEL", 10))
                                 {
-                                    HintsA(("~" + conUp + "~ Helmet~n~~" + conDw + "~ Drop bag"));
+                                    Hints(("~" + conUp + "~ Helmet~n~~" + conDw + "~ Drop bag"));
                                 }
                                 else
                                 {
                                     if (droppedBag == null || !droppedBag.Exists())
                                     {
-                                        HintsA("~" + conUp + "~ Helmet ~n~~" + conDSel + "~ Get bag~n~~" + conDw + "~Drop bag");
+                                        Hints("~" + conUp + "~ Helmet ~n~~" + conDSel + "~ Get bag~n~~" + conDw + "~Drop bag");
                                     }
                                     else
                                     {
-                                        HintsA("~" + conUp + "~ Helmet ~n~~" + conDw + "~Drop bag");
+                                        Hints("~" + conUp + "~ Helmet ~n~~" + conDw + "~Drop bag");
                                     }
                                 }
                             }
@@ -1244,17 +1244,17 @@ namespace BackpackInventory
                                 string conDSel = ((Inputs)valdSel).ToString();
                                 if (Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, config.GetValue<int>("FRANKLINS BAG", "COMPONENTID", 10)) == config.GetValue<int>("FRANKLINS BAG", "MODEL", 10))
                                 {
-                                    Hints1(("~" + conUp + "~ Helmet~n~~" + conDw + "~ Drop bag"));
+                                    Hints(("~" + conUp + "~ Helmet~n~~" + conDw + "~ Drop bag"));
                                 }
                                 else
                                 {
                                     if (droppedBag == null || !droppedBag.Exists())
                                     {
-                                        Hints1("~" + conUp + "~ Helmet ~n~~" + conDSel + "~ Get bag~n~~" + conDw + "~Drop bag");
+                                        Hints("~" + conUp + "~ Helmet ~n~~" + conDSel + "~ Get bag~n~~" + conDw + "~Drop bag");
                                     }
                                     else
                                     {
-                                        Hints1("~" + conUp + "~ Helmet ~n~~" + conDw + "~Drop bag");
+                                        Hints("~" + conUp + "~ Helmet ~n~~" + conDw + "~Drop bag");
                                     }
                                 }
                             }
@@ -1289,17 +1289,17 @@ namespace BackpackInventory
                                 string conDSel = ((Inputs)valdSel).ToString();
                                 if (Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, config.GetValue<int>("TREVORS BAG", "COMPONENTID", 10)) == config.GetValue<int>("TREVORS BAG", "MODEL", 10))
                                 {
-                                    HintsHelmet2(("~" + conUp + "~ Helmet~n~~" + conDw + "~ Drop bag"));
+                                    Hints(("~" + conUp + "~ Helmet~n~~" + conDw + "~ Drop bag"));
                                 }
                                 else
                                 {
                                     if (droppedBag == null || !droppedBag.Exists())
                                     {
-                                        HintsHelmet2("~" + conUp + "~ Helmet ~n~~" + conDSel + "~ Get bag~n~~" + conDw + "~Drop bag");
+                                        Hints("~" + conUp + "~ Helmet ~n~~" + conDSel + "~ Get bag~n~~" + conDw + "~Drop bag");
                                     }
                                     else
                                     {
-                                        HintsHelmet2("~" + conUp + "~ Helmet ~n~~" + conDw + "~Drop bag");
+                                        Hints("~" + conUp + "~ Helmet ~n~~" + conDw + "~Drop bag");
                                     }
                                 }
                             }
@@ -1337,17 +1337,17 @@ namespace BackpackInventory
                                 // while the outer check uses 5 and 39.
                                 if (Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, config.GetValue<int>("MPS BAG", "COMPONENTID", 10)) == config.GetValue<int>("MPS BAG", "MODEL", 10))
                                 {
-                                    HintsHelmet3(("~" + conUp + "~ Helmet~n~~" + conDw + "~ Drop bag"));
+                                    Hints(("~" + conUp + "~ Helmet~n~~" + conDw + "~ Drop bag"));
                                 }
                                 else
                                 {
                                     if (droppedBag == null || !droppedBag.Exists())
                                     {
-                                        HintsHelmet3("~" + conUp + "~ Helmet ~n~~" + conDSel + "~ Get bag~n~~" + conDw + "~Drop bag");
+                                        Hints("~" + conUp + "~ Helmet ~n~~" + conDSel + "~ Get bag~n~~" + conDw + "~Drop bag");
                                     }
                                     else
                                     {
-                                        HintsHelmet3("~" + conUp + "~ Helmet ~n~~" + conDw + "~Drop bag");
+                                        Hints("~" + conUp + "~ Helmet ~n~~" + conDw + "~Drop bag");
                                     }
                                 }
                             }
@@ -1382,17 +1382,17 @@ namespace BackpackInventory
                                 string conDSel = ((Inputs)valdSel).ToString();
                                 if (Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, config.GetValue<int>("MPS BAG", "COMPONENTID", 10)) == config.GetValue<int>("MPS BAG", "MODEL", 10))
                                 {
-                                    HintsHelmet4(("~" + conUp + "~ Helmet~n~~" + conDw + "~ Drop bag"));
+                                    Hints(("~" + conUp + "~ Helmet~n~~" + conDw + "~ Drop bag"));
                                 }
                                 else
                                 {
                                     if (droppedBag == null || !droppedBag.Exists())
                                     {
-                                        HintsHelmet4("~" + conUp + "~ Helmet ~n~~" + conDSel + "~ Get bag~n~~" + conDw + "~Drop bag");
+                                        Hints("~" + conUp + "~ Helmet ~n~~" + conDSel + "~ Get bag~n~~" + conDw + "~Drop bag");
                                     }
                                     else
                                     {
-                                        HintsHelmet4("~" + conUp + "~ Helmet ~n~~" + conDw + "~Drop bag");
+                                        Hints("~" + conUp + "~ Helmet ~n~~" + conDw + "~Drop bag");
                                     }
                                 }
                             }
@@ -1434,11 +1434,11 @@ namespace BackpackInventory
                             // bag is worn, which matches the StrapHandle gate below.
                             if (config.GetValue<bool>("SETTINGS", "MICHAELES_BAG_STAT", false))
                             {
-                                HintsB("~" + conSel + "~Strap ~" + conUp + "~ Drop weapon");
+                                Hints("~" + conSel + "~Strap ~" + conUp + "~ Drop weapon");
                             }
                             else
                             {
-                                HintsB("~" + conUp + "~ Drop weapon");
+                                Hints("~" + conUp + "~ Drop weapon");
                             }
                         }
                     }
@@ -1457,11 +1457,11 @@ namespace BackpackInventory
 
                             if (config.GetValue<bool>("SETTINGS", "FRANKLINS_BAG_STAT", false))
                             {
-                                HintsB("~" + conSel + "~Strap ~" + conUp + "~ Drop weapon");
+                                Hints("~" + conSel + "~Strap ~" + conUp + "~ Drop weapon");
                             }
                             else
                             {
-                                HintsB("~" + conUp + "~ Drop weapon");
+                                Hints("~" + conUp + "~ Drop weapon");
                             }
                         }
                     }
@@ -1480,11 +1480,11 @@ namespace BackpackInventory
 
                             if (config.GetValue<bool>("SETTINGS", "TREVORS_BAG_STAT", false))
                             {
-                                HintsB("~" + conSel + "~Strap ~" + conUp + "~ Drop weapon");
+                                Hints("~" + conSel + "~Strap ~" + conUp + "~ Drop weapon");
                             }
                             else
                             {
-                                HintsB("~" + conUp + "~ Drop weapon");
+                                Hints("~" + conUp + "~ Drop weapon");
                             }
                         }
                     }
@@ -1503,11 +1503,11 @@ namespace BackpackInventory
 
                             if (config.GetValue<bool>("SETTINGS", "MP_BAG_STAT", false))
                             {
-                                HintsB("~" + conSel + "~Strap ~" + conUp + "~ Drop weapon");
+                                Hints("~" + conSel + "~Strap ~" + conUp + "~ Drop weapon");
                             }
                             else
                             {
-                                HintsB("~" + conUp + "~ Drop weapon");
+                                Hints("~" + conUp + "~ Drop weapon");
                             }
                         }
                     }
@@ -1526,11 +1526,11 @@ namespace BackpackInventory
 
                             if (config.GetValue<bool>("SETTINGS", "MP_BAG_STAT", false))
                             {
-                                HintsB("~" + conSel + "~Strap ~" + conUp + "~ Drop weapon");
+                                Hints("~" + conSel + "~Strap ~" + conUp + "~ Drop weapon");
                             }
                             else
                             {
-                                HintsB("~" + conUp + "~ Drop weapon");
+                                Hints("~" + conUp + "~ Drop weapon");
                             }
                         }
                     }
@@ -1619,7 +1619,7 @@ namespace BackpackInventory
                     int valdw = config.GetValue<int>("CONTROLS", "BACKPACK_DOWN_BUTTON", 173);
                     string conDw = ((Inputs)valdw).ToString();
 
-                    HintsC("~" + conUp + "~Put Bag On ~" + conDw + "~take Bag off");
+                    Hints("~" + conUp + "~Put Bag On ~" + conDw + "~take Bag off");
                 }
 
                 if (Function.Call<bool>(Hash.IS_CONTROL_JUST_PRESSED, 0, config.GetValue<int>("CONTROLS", "BACKPACK_DOWN_BUTTON", 173)) == true && Function.Call<bool>(Hash.IS_PED_RUNNING_RAGDOLL_TASK, Game.Player.Character) == false)
