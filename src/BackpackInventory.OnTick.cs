@@ -131,17 +131,16 @@ namespace BackpackInventory
                     // Loading Data from the settings
                     if (Game.Player.Character.Model.Hash == GetHashKey("PLAYER_ZERO"))
                     {
-                        // The component id is read as an int, turned into a string and then parsed
-                        // back. The default is 10 when the key is missing.
-                        string BAGXMLCOMPONENTID = config.GetValue<int>("MICHAELES BAG", "COMPONENTID", 10).ToString();
+                        // The component id defaults to 10 when the key is missing.
+                        int compid = config.GetValue<int>("MICHAELES BAG", "COMPONENTID", 10);
                         // The current texture variation is stored before the component is cleared,
                         // because once drawable 0 is set the texture can no longer be read back.
-                        UserBag = Function.Call<int>(Hash.GET_PED_TEXTURE_VARIATION, Game.Player.Character, int.Parse(BAGXMLCOMPONENTID));
+                        UserBag = Function.Call<int>(Hash.GET_PED_TEXTURE_VARIATION, Game.Player.Character, compid);
 
                         //Way for MM Bags, remove the bag before roping
-                        if (Function.Call<bool>(Hash.IS_PED_COMPONENT_VARIATION_VALID, Game.Player.Character, int.Parse(BAGXMLCOMPONENTID), 0, 0))
+                        if (Function.Call<bool>(Hash.IS_PED_COMPONENT_VARIATION_VALID, Game.Player.Character, compid, 0, 0))
                         {
-                            Function.Call(Hash.SET_PED_COMPONENT_VARIATION, Game.Player.Character, int.Parse(BAGXMLCOMPONENTID), 0, 0);
+                            Function.Call(Hash.SET_PED_COMPONENT_VARIATION, Game.Player.Character, compid, 0, 0);
                         }
                         else
                         {
@@ -155,13 +154,13 @@ namespace BackpackInventory
                     }
                     else if (Game.Player.Character.Model.Hash == GetHashKey("PLAYER_ONE"))
                     {
-                        string BAGXMLCOMPONENTID = config.GetValue<int>("FRANKLINS BAG", "COMPONENTID", 10).ToString();
-                        UserBag = Function.Call<int>(Hash.GET_PED_TEXTURE_VARIATION, Game.Player.Character, int.Parse(BAGXMLCOMPONENTID));
+                        int compid = config.GetValue<int>("FRANKLINS BAG", "COMPONENTID", 10);
+                        UserBag = Function.Call<int>(Hash.GET_PED_TEXTURE_VARIATION, Game.Player.Character, compid);
 
                         //Way for Frankline Bags, remove the bag before roping
-                        if (Function.Call<bool>(Hash.IS_PED_COMPONENT_VARIATION_VALID, Game.Player.Character, int.Parse(BAGXMLCOMPONENTID), 0, 0))
+                        if (Function.Call<bool>(Hash.IS_PED_COMPONENT_VARIATION_VALID, Game.Player.Character, compid, 0, 0))
                         {
-                            Function.Call(Hash.SET_PED_COMPONENT_VARIATION, Game.Player.Character, int.Parse(BAGXMLCOMPONENTID), 0, 0);
+                            Function.Call(Hash.SET_PED_COMPONENT_VARIATION, Game.Player.Character, compid, 0, 0);
                         }
                         else
                         {
@@ -173,13 +172,13 @@ namespace BackpackInventory
                     }
                     else if (Game.Player.Character.Model.Hash == GetHashKey("PLAYER_TWO"))
                     {
-                        string BAGXMLCOMPONENTID = config.GetValue<int>("TREVORS BAG", "COMPONENTID", 10).ToString();
-                        UserBag = Function.Call<int>(Hash.GET_PED_TEXTURE_VARIATION, Game.Player.Character, int.Parse(BAGXMLCOMPONENTID));
+                        int compid = config.GetValue<int>("TREVORS BAG", "COMPONENTID", 10);
+                        UserBag = Function.Call<int>(Hash.GET_PED_TEXTURE_VARIATION, Game.Player.Character, compid);
 
                         //Way for TR Bags, remove the bag before roping
-                        if (Function.Call<bool>(Hash.IS_PED_COMPONENT_VARIATION_VALID, Game.Player.Character, int.Parse(BAGXMLCOMPONENTID), 0, 0))
+                        if (Function.Call<bool>(Hash.IS_PED_COMPONENT_VARIATION_VALID, Game.Player.Character, compid, 0, 0))
                         {
-                            Function.Call(Hash.SET_PED_COMPONENT_VARIATION, Game.Player.Character, int.Parse(BAGXMLCOMPONENTID), 0, 0);
+                            Function.Call(Hash.SET_PED_COMPONENT_VARIATION, Game.Player.Character, compid, 0, 0);
                         }
                         else
                         {
@@ -192,13 +191,13 @@ namespace BackpackInventory
                     }
                     else if (Game.Player.Character.Model.Hash == GetHashKey("mp_m_freemode_01"))
                     {
-                        string BAGXMLCOMPONENTID = config.GetValue<int>("MPS BAG", "COMPONENTID", 10).ToString();
-                        UserBag = Function.Call<int>(Hash.GET_PED_TEXTURE_VARIATION, Game.Player.Character, int.Parse(BAGXMLCOMPONENTID));
+                        int compid = config.GetValue<int>("MPS BAG", "COMPONENTID", 10);
+                        UserBag = Function.Call<int>(Hash.GET_PED_TEXTURE_VARIATION, Game.Player.Character, compid);
 
                         //Way for MP Bags, remove the bag before roping
-                        if (Function.Call<bool>(Hash.IS_PED_COMPONENT_VARIATION_VALID, Game.Player.Character, int.Parse(BAGXMLCOMPONENTID), 0, 0))
+                        if (Function.Call<bool>(Hash.IS_PED_COMPONENT_VARIATION_VALID, Game.Player.Character, compid, 0, 0))
                         {
-                            Function.Call(Hash.SET_PED_COMPONENT_VARIATION, Game.Player.Character, int.Parse(BAGXMLCOMPONENTID), 0, 0);
+                            Function.Call(Hash.SET_PED_COMPONENT_VARIATION, Game.Player.Character, compid, 0, 0);
                         }
                         else
                         {
@@ -212,8 +211,8 @@ namespace BackpackInventory
                     {
                         // The female freemode branch reads the same "MPS BAG" section as the male
                         // one, so both MP models share one bag setting.
-                        string BAGXMLCOMPONENTID = config.GetValue<int>("MPS BAG", "COMPONENTID", 10).ToString();
-                        UserBag = Function.Call<int>(Hash.GET_PED_TEXTURE_VARIATION, Game.Player.Character, int.Parse(BAGXMLCOMPONENTID));
+                        int compid = config.GetValue<int>("MPS BAG", "COMPONENTID", 10);
+                        UserBag = Function.Call<int>(Hash.GET_PED_TEXTURE_VARIATION, Game.Player.Character, compid);
 
                         // BagBackpackModel and BagBackpackTexture are read here but not passed to
                         // any call in this method.
@@ -221,9 +220,9 @@ namespace BackpackInventory
                         int BagBackpackTexture = config.GetValue<int>("MPS BAG", "TEXTURE", 0);
 
                         //Way for MP Bags, remove the bag before roping
-                        if (Function.Call<bool>(Hash.IS_PED_COMPONENT_VARIATION_VALID, Game.Player.Character, int.Parse(BAGXMLCOMPONENTID), 0, 0))
+                        if (Function.Call<bool>(Hash.IS_PED_COMPONENT_VARIATION_VALID, Game.Player.Character, compid, 0, 0))
                         {
-                            Function.Call(Hash.SET_PED_COMPONENT_VARIATION, Game.Player.Character, int.Parse(BAGXMLCOMPONENTID), 0, 0);
+                            Function.Call(Hash.SET_PED_COMPONENT_VARIATION, Game.Player.Character, compid, 0, 0);
                         }
                         else
                         {
@@ -354,35 +353,35 @@ namespace BackpackInventory
                 //toggle barg on be default for current players
                 if (Game.Player.Character.Model.Hash == GetHashKey("PLAYER_ZERO") && Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, config.GetValue<int>("MICHAELES BAG", "COMPONENTID", 10)) == config.GetValue<int>("MICHAELES BAG", "MODEL", 8))
                 {
-                    string BAGXMLCOMPONENTID = config.GetValue<int>("MICHAELES BAG", "COMPONENTID", 10).ToString();
-                    UserBag = Function.Call<int>(Hash.GET_PED_TEXTURE_VARIATION, Game.Player.Character, int.Parse(BAGXMLCOMPONENTID));
+                    int compid = config.GetValue<int>("MICHAELES BAG", "COMPONENTID", 10);
+                    UserBag = Function.Call<int>(Hash.GET_PED_TEXTURE_VARIATION, Game.Player.Character, compid);
                 }
 
                 if (Game.Player.Character.Model.Hash == GetHashKey("PLAYER_ONE") && Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, config.GetValue<int>("FRANKLINS BAG", "COMPONENTID", 10)) == config.GetValue<int>("FRANKLINS BAG", "MODEL", 10))
                 {
-                    string BAGXMLCOMPONENTID = config.GetValue<int>("FRANKLINS BAG", "COMPONENTID", 10).ToString();
-                    UserBag = Function.Call<int>(Hash.GET_PED_TEXTURE_VARIATION, Game.Player.Character, int.Parse(BAGXMLCOMPONENTID));
+                    int compid = config.GetValue<int>("FRANKLINS BAG", "COMPONENTID", 10);
+                    UserBag = Function.Call<int>(Hash.GET_PED_TEXTURE_VARIATION, Game.Player.Character, compid);
                 }
 
                 if (Game.Player.Character.Model.Hash == GetHashKey("PLAYER_TWO") && Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, config.GetValue<int>("TREVORS BAG", "COMPONENTID", 10)) == config.GetValue<int>("TREVORS BAG", "MODEL", 10))
                 {
-                    string BAGXMLCOMPONENTID = config.GetValue<int>("TREVORS BAG", "COMPONENTID", 10).ToString();
-                    UserBag = Function.Call<int>(Hash.GET_PED_TEXTURE_VARIATION, Game.Player.Character, int.Parse(BAGXMLCOMPONENTID));
+                    int compid = config.GetValue<int>("TREVORS BAG", "COMPONENTID", 10);
+                    UserBag = Function.Call<int>(Hash.GET_PED_TEXTURE_VARIATION, Game.Player.Character, compid);
                 }
 
                 // The MP checks read COMPONENTID with a default of 5 and MODEL with a default of
-                // 39, while their ToString lines use a default of 10. This only matters when the
-                // key is missing from the config.
+                // 39, while the component id read inside uses a default of 10. This only matters
+                // when the key is missing from the config.
                 if (Game.Player.Character.Model.Hash == GetHashKey("mp_m_freemode_01") && Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, config.GetValue<int>("MPS BAG", "COMPONENTID", 5)) == config.GetValue<int>("MPS BAG", "MODEL", 39))
                 {
-                    string BAGXMLCOMPONENTID = config.GetValue<int>("MPS BAG", "COMPONENTID", 10).ToString();
-                    UserBag = Function.Call<int>(Hash.GET_PED_TEXTURE_VARIATION, Game.Player.Character, int.Parse(BAGXMLCOMPONENTID));
+                    int compid = config.GetValue<int>("MPS BAG", "COMPONENTID", 10);
+                    UserBag = Function.Call<int>(Hash.GET_PED_TEXTURE_VARIATION, Game.Player.Character, compid);
                 }
 
                 if (Game.Player.Character.Model.Hash == GetHashKey("mp_f_freemode_01") && Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, config.GetValue<int>("MPS BAG", "COMPONENTID", 5)) == config.GetValue<int>("MPS BAG", "MODEL", 39))
                 {
-                    string BAGXMLCOMPONENTID = config.GetValue<int>("MPS BAG", "COMPONENTID", 10).ToString();
-                    UserBag = Function.Call<int>(Hash.GET_PED_TEXTURE_VARIATION, Game.Player.Character, int.Parse(BAGXMLCOMPONENTID));
+                    int compid = config.GetValue<int>("MPS BAG", "COMPONENTID", 10);
+                    UserBag = Function.Call<int>(Hash.GET_PED_TEXTURE_VARIATION, Game.Player.Character, compid);
                 }
 
 
