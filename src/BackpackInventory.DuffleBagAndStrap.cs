@@ -38,11 +38,11 @@ namespace BackpackInventory
                         // This flag mirrors the component set above and stays false unless a bag
                         // is applied further down.
                         duffleBagStat0 = false;
-                        // This stops at the first listed weapon that allows a bag. An empty myArr
-                        // leaves the bag off.
-                        for (var i = 0; i < myArr.Length; i++)
+                        // This stops at the first listed weapon that allows a bag. An empty
+                        // bagWeapons leaves the bag off.
+                        for (var i = 0; i < bagWeapons.Length; i++)
                         {
-                            if (Function.Call<bool>(Hash.HAS_PED_GOT_WEAPON, Game.Player.Character, myArr[i], 0))
+                            if (Function.Call<bool>(Hash.HAS_PED_GOT_WEAPON, Game.Player.Character, bagWeapons[i], 0))
                             {
                                 int veh = Function.Call<int>(Hash.GET_ENTITY_MODEL, Function.Call<int>(Hash.GET_VEHICLE_PED_IS_IN, Game.Player.Character, false));
                                 // Inside a vehicle, only a quadbike, bicycle or bike shows the
@@ -101,9 +101,9 @@ namespace BackpackInventory
 
                        )
                     {
-                        for (var i = 0; i < myArr.Length; i++)
+                        for (var i = 0; i < bagWeapons.Length; i++)
                         {
-                            if (Function.Call<bool>(Hash.HAS_PED_GOT_WEAPON, Game.Player.Character, myArr[i], 0))
+                            if (Function.Call<bool>(Hash.HAS_PED_GOT_WEAPON, Game.Player.Character, bagWeapons[i], 0))
                             {
                                 int veh = Function.Call<int>(Hash.GET_ENTITY_MODEL, Function.Call<int>(Hash.GET_VEHICLE_PED_IS_IN, Game.Player.Character, false));
                                 if (Game.Player.Character.CurrentVehicle != null && Function.Call<bool>(Hash.IS_PED_IN_VEHICLE, Game.Player.Character, Game.Player.Character.CurrentVehicle, false))
@@ -150,9 +150,9 @@ namespace BackpackInventory
 
                        )
                     {
-                        for (var i = 0; i < myArr.Length; i++)
+                        for (var i = 0; i < bagWeapons.Length; i++)
                         {
-                            if (Function.Call<bool>(Hash.HAS_PED_GOT_WEAPON, Game.Player.Character, myArr[i], 0))
+                            if (Function.Call<bool>(Hash.HAS_PED_GOT_WEAPON, Game.Player.Character, bagWeapons[i], 0))
                             {
                                 int veh = Function.Call<int>(Hash.GET_ENTITY_MODEL, Function.Call<int>(Hash.GET_VEHICLE_PED_IS_IN, Game.Player.Character, false));
                                 if (Game.Player.Character.CurrentVehicle != null && Function.Call<bool>(Hash.IS_PED_IN_VEHICLE, Game.Player.Character, Game.Player.Character.CurrentVehicle, false))
@@ -196,9 +196,9 @@ namespace BackpackInventory
                          && Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, 5) != 45
                        )
                     {
-                        for (var i = 0; i < myArr.Length; i++)
+                        for (var i = 0; i < bagWeapons.Length; i++)
                         {
-                            if (Function.Call<bool>(Hash.HAS_PED_GOT_WEAPON, Game.Player.Character, myArr[i], 0))
+                            if (Function.Call<bool>(Hash.HAS_PED_GOT_WEAPON, Game.Player.Character, bagWeapons[i], 0))
                             {
                                 int veh = Function.Call<int>(Hash.GET_ENTITY_MODEL, Function.Call<int>(Hash.GET_VEHICLE_PED_IS_IN, Game.Player.Character, false));
                                 if (Game.Player.Character.CurrentVehicle != null && Function.Call<bool>(Hash.IS_PED_IN_VEHICLE, Game.Player.Character, Game.Player.Character.CurrentVehicle, false))
@@ -239,9 +239,9 @@ namespace BackpackInventory
                         // The female model clears slot 5 to drawable 0 instead of 44.
                         Function.Call(Hash.SET_PED_COMPONENT_VARIATION, Game.Player.Character, 5, 0, 0);
                         duffleBagStat3 = false;
-                        for (var i = 0; i < myArr.Length; i++)
+                        for (var i = 0; i < bagWeapons.Length; i++)
                         {
-                            if (Function.Call<bool>(Hash.HAS_PED_GOT_WEAPON, Game.Player.Character, myArr[i], 0))
+                            if (Function.Call<bool>(Hash.HAS_PED_GOT_WEAPON, Game.Player.Character, bagWeapons[i], 0))
                             {
                                 int veh = Function.Call<int>(Hash.GET_ENTITY_MODEL, Function.Call<int>(Hash.GET_VEHICLE_PED_IS_IN, Game.Player.Character, false));
                                 if (Game.Player.Character.CurrentVehicle != null && Function.Call<bool>(Hash.IS_PED_IN_VEHICLE, Game.Player.Character, Game.Player.Character.CurrentVehicle, false))

@@ -30,19 +30,19 @@ namespace BackpackInventory
                     // Converts the camera yaw (Z) and pitch (X) from degrees to radians. The
                     // cosine of the pitch is kept as an absolute value so that it only shortens
                     // the horizontal part of the direction and never flips it. For example, a
-                    // pitch of 60° gives num3 = 0.5, so the horizontal part of the ray has half
-                    // its length.
-                    float num = (float)(System.Math.PI / 180) * rotation.Z;
-                    float num2 = (float)(System.Math.PI / 180) * rotation.X;
-                    float num3 = (float)System.Math.Abs(System.Math.Cos(num2));
+                    // pitch of 60° gives horizontal = 0.5, so the horizontal part of the ray has
+                    // half its length.
+                    float yaw = (float)(System.Math.PI / 180) * rotation.Z;
+                    float pitch = (float)(System.Math.PI / 180) * rotation.X;
+                    float horizontal = (float)System.Math.Abs(System.Math.Cos(pitch));
 
                     // Builds a unit forward vector from yaw and pitch. X is negated because the
                     // game measures yaw in the other direction. At yaw 0 and pitch 0 the result is
                     // (0, 1, 0), pointing straight along +Y.
                     Vector3 direction = new Vector3(
-                    (float)(System.Math.Sin(num) * num3 * -1f),
-                    (float)(System.Math.Cos(num) * num3),
-                    (float)System.Math.Sin(num2));
+                    (float)(System.Math.Sin(yaw) * horizontal * -1f),
+                    (float)(System.Math.Cos(yaw) * horizontal),
+                    (float)System.Math.Sin(pitch));
   
                     RaycastResult raycastResults;
                     // Casts a ray 1000 units from the camera. Its hit point is used below to test
@@ -521,12 +521,12 @@ namespace BackpackInventory
                         // of drawables that count as a bag.
                         if (Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, config.GetValue<int>("MICHAELES BAG", "COMPONENTID", 10)) != config.GetValue<int>("MICHAELES BAG", "MODEL", 10) && Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, 9) != 1 && Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, 9) != 2 && Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, 9) != 5 && Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, 9) != 9 && Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, 9) != 10 && Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, 9) != 11 && Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, 9) != 12)
                         {
-                            // The weapon in hand is kept. Every other hash in myArr is dropped
-                            // each second for as long as the character has no bag. List.Remove
-                            // removes only the first match, and does nothing if the selected
-                            // weapon is not in myArr.
+                            // The weapon in hand is kept. Every other hash in bagWeapons is
+                            // dropped each second for as long as the character has no bag.
+                            // List.Remove removes only the first match, and does nothing if the
+                            // selected weapon is not in bagWeapons.
                             lastWeapon = Function.Call<uint>(Hash.GET_SELECTED_PED_WEAPON, Game.Player.Character);
-                            var myListOfItems = myArr.ToList();
+                            var myListOfItems = bagWeapons.ToList();
                             myListOfItems.Remove(Function.Call<uint>(Hash.GET_SELECTED_PED_WEAPON, Game.Player.Character));
                             uint[] weapons = myListOfItems.ToArray();
 
@@ -557,7 +557,7 @@ namespace BackpackInventory
                         if (Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, config.GetValue<int>("FRANKLINS BAG", "COMPONENTID", 10)) != config.GetValue<int>("FRANKLINS BAG", "MODEL", 10) && Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, 9) != 1 && Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, 9) != 6 && Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, 8) != 1)
                         {
                             lastWeapon = Function.Call<uint>(Hash.GET_SELECTED_PED_WEAPON, Game.Player.Character);
-                            var myListOfItems = myArr.ToList();
+                            var myListOfItems = bagWeapons.ToList();
                             myListOfItems.Remove(Function.Call<uint>(Hash.GET_SELECTED_PED_WEAPON, Game.Player.Character));
                             uint[] weapons = myListOfItems.ToArray();
 
@@ -581,7 +581,7 @@ namespace BackpackInventory
                         if (Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, config.GetValue<int>("TREVORS BAG", "COMPONENTID", 10)) != config.GetValue<int>("TREVORS BAG", "MODEL", 10) && Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, 9) != 1 && Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, 9) != 4 && Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, 8) != 3)
                         {
                             lastWeapon = Function.Call<uint>(Hash.GET_SELECTED_PED_WEAPON, Game.Player.Character);
-                            var myListOfItems = myArr.ToList();
+                            var myListOfItems = bagWeapons.ToList();
                             myListOfItems.Remove(Function.Call<uint>(Hash.GET_SELECTED_PED_WEAPON, Game.Player.Character));
                             uint[] weapons = myListOfItems.ToArray();
 
@@ -607,7 +607,7 @@ namespace BackpackInventory
                         if (Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, config.GetValue<int>("MPS BAG", "COMPONENTID", 5)) != config.GetValue<int>("MPS BAG", "MODEL", 39) && Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, 5) != 40 && Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, 5) != 41 && Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, 5) != 44 && Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, 5) != 45)
                         {
                             lastWeapon = Function.Call<uint>(Hash.GET_SELECTED_PED_WEAPON, Game.Player.Character);
-                            var myListOfItems = myArr.ToList();
+                            var myListOfItems = bagWeapons.ToList();
                             myListOfItems.Remove(Function.Call<uint>(Hash.GET_SELECTED_PED_WEAPON, Game.Player.Character));
                             uint[] weapons = myListOfItems.ToArray();
 
@@ -631,7 +631,7 @@ namespace BackpackInventory
                         if (Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, config.GetValue<int>("MPS BAG", "COMPONENTID", 5)) != config.GetValue<int>("MPS BAG", "MODEL", 39) && Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, 5) != 40 && Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, 5) != 41 && Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, 5) != 44 && Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, 5) != 45)
                         {
                             lastWeapon = Function.Call<uint>(Hash.GET_SELECTED_PED_WEAPON, Game.Player.Character);
-                            var myListOfItems = myArr.ToList();
+                            var myListOfItems = bagWeapons.ToList();
                             myListOfItems.Remove(Function.Call<uint>(Hash.GET_SELECTED_PED_WEAPON, Game.Player.Character));
                             uint[] weapons = myListOfItems.ToArray();
 
@@ -1424,8 +1424,8 @@ namespace BackpackInventory
                     {
                         if (config.GetValue<bool>("Settings", "HINT_TOGGLE", true))
                         {
-                            int valup = config.GetValue<int>("CONTROLS", "BACKPACK_DOWN_BUTTON", 173);
-                            string conUp = ((Inputs)valup).ToString();
+                            int valdw = config.GetValue<int>("CONTROLS", "BACKPACK_DOWN_BUTTON", 173);
+                            string conDw = ((Inputs)valdw).ToString();
                             int valSel = config.GetValue<int>("CONTROLS", "BACKPACK_SELECT_BUTTON", 176);
                             string conSel = ((Inputs)valSel).ToString();
 
@@ -1433,11 +1433,11 @@ namespace BackpackInventory
                             // bag is worn, which matches the StrapHandle gate below.
                             if (config.GetValue<bool>("SETTINGS", "MICHAELES_BAG_STAT", false))
                             {
-                                Hints("~" + conSel + "~Strap ~" + conUp + "~ Drop weapon");
+                                Hints("~" + conSel + "~Strap ~" + conDw + "~ Drop weapon");
                             }
                             else
                             {
-                                Hints("~" + conUp + "~ Drop weapon");
+                                Hints("~" + conDw + "~ Drop weapon");
                             }
                         }
                     }
@@ -1449,18 +1449,18 @@ namespace BackpackInventory
                     {
                         if (config.GetValue<bool>("Settings", "HINT_TOGGLE", true))
                         {
-                            int valup = config.GetValue<int>("CONTROLS", "BACKPACK_DOWN_BUTTON", 173);
-                            string conUp = ((Inputs)valup).ToString();
+                            int valdw = config.GetValue<int>("CONTROLS", "BACKPACK_DOWN_BUTTON", 173);
+                            string conDw = ((Inputs)valdw).ToString();
                             int valSel = config.GetValue<int>("CONTROLS", "BACKPACK_SELECT_BUTTON", 176);
                             string conSel = ((Inputs)valSel).ToString();
 
                             if (config.GetValue<bool>("SETTINGS", "FRANKLINS_BAG_STAT", false))
                             {
-                                Hints("~" + conSel + "~Strap ~" + conUp + "~ Drop weapon");
+                                Hints("~" + conSel + "~Strap ~" + conDw + "~ Drop weapon");
                             }
                             else
                             {
-                                Hints("~" + conUp + "~ Drop weapon");
+                                Hints("~" + conDw + "~ Drop weapon");
                             }
                         }
                     }
@@ -1472,18 +1472,18 @@ namespace BackpackInventory
                     {
                         if (config.GetValue<bool>("Settings", "HINT_TOGGLE", true))
                         {
-                            int valup = config.GetValue<int>("CONTROLS", "BACKPACK_DOWN_BUTTON", 173);
-                            string conUp = ((Inputs)valup).ToString();
+                            int valdw = config.GetValue<int>("CONTROLS", "BACKPACK_DOWN_BUTTON", 173);
+                            string conDw = ((Inputs)valdw).ToString();
                             int valSel = config.GetValue<int>("CONTROLS", "BACKPACK_SELECT_BUTTON", 176);
                             string conSel = ((Inputs)valSel).ToString();
 
                             if (config.GetValue<bool>("SETTINGS", "TREVORS_BAG_STAT", false))
                             {
-                                Hints("~" + conSel + "~Strap ~" + conUp + "~ Drop weapon");
+                                Hints("~" + conSel + "~Strap ~" + conDw + "~ Drop weapon");
                             }
                             else
                             {
-                                Hints("~" + conUp + "~ Drop weapon");
+                                Hints("~" + conDw + "~ Drop weapon");
                             }
                         }
                     }
@@ -1495,18 +1495,18 @@ namespace BackpackInventory
                     {
                         if (config.GetValue<bool>("Settings", "HINT_TOGGLE", true))
                         {
-                            int valup = config.GetValue<int>("CONTROLS", "BACKPACK_DOWN_BUTTON", 173);
-                            string conUp = ((Inputs)valup).ToString();
+                            int valdw = config.GetValue<int>("CONTROLS", "BACKPACK_DOWN_BUTTON", 173);
+                            string conDw = ((Inputs)valdw).ToString();
                             int valSel = config.GetValue<int>("CONTROLS", "BACKPACK_SELECT_BUTTON", 176);
                             string conSel = ((Inputs)valSel).ToString();
 
                             if (config.GetValue<bool>("SETTINGS", "MP_BAG_STAT", false))
                             {
-                                Hints("~" + conSel + "~Strap ~" + conUp + "~ Drop weapon");
+                                Hints("~" + conSel + "~Strap ~" + conDw + "~ Drop weapon");
                             }
                             else
                             {
-                                Hints("~" + conUp + "~ Drop weapon");
+                                Hints("~" + conDw + "~ Drop weapon");
                             }
                         }
                     }
@@ -1518,18 +1518,18 @@ namespace BackpackInventory
                     {
                         if (config.GetValue<bool>("Settings", "HINT_TOGGLE", true))
                         {
-                            int valup = config.GetValue<int>("CONTROLS", "BACKPACK_DOWN_BUTTON", 173);
-                            string conUp = ((Inputs)valup).ToString();
+                            int valdw = config.GetValue<int>("CONTROLS", "BACKPACK_DOWN_BUTTON", 173);
+                            string conDw = ((Inputs)valdw).ToString();
                             int valSel = config.GetValue<int>("CONTROLS", "BACKPACK_SELECT_BUTTON", 176);
                             string conSel = ((Inputs)valSel).ToString();
 
                             if (config.GetValue<bool>("SETTINGS", "MP_BAG_STAT", false))
                             {
-                                Hints("~" + conSel + "~Strap ~" + conUp + "~ Drop weapon");
+                                Hints("~" + conSel + "~Strap ~" + conDw + "~ Drop weapon");
                             }
                             else
                             {
-                                Hints("~" + conUp + "~ Drop weapon");
+                                Hints("~" + conDw + "~ Drop weapon");
                             }
                         }
                     }
@@ -1794,10 +1794,10 @@ namespace BackpackInventory
                 {
                     // All saved plates are read before the branches. Each branch compares against
                     // the plate of its own character only.
-                    string vehModelM = config.GetValue<string>("SETTINGS", "SAVED_VEH_MICHAELES", "");
-                    string vehModelF = config.GetValue<string>("SETTINGS", "SAVED_VEH_FRANKLINS", "");
-                    string vehModelT = config.GetValue<string>("SETTINGS", "SAVED_VEH_TREVORS", "");
-                    string vehModelMP = config.GetValue<string>("SETTINGS", "SAVED_VEH_MPS", "");
+                    string savedPlateM = config.GetValue<string>("SETTINGS", "SAVED_VEH_MICHAELES", "");
+                    string savedPlateF = config.GetValue<string>("SETTINGS", "SAVED_VEH_FRANKLINS", "");
+                    string savedPlateT = config.GetValue<string>("SETTINGS", "SAVED_VEH_TREVORS", "");
+                    string savedPlateMP = config.GetValue<string>("SETTINGS", "SAVED_VEH_MPS", "");
 
                     // There is a short 10 ms yield before the plate is compared.
                     Script.Wait(10);
@@ -1808,7 +1808,7 @@ namespace BackpackInventory
                         // only while markedVehicle0 is set. After a reload, markedVehicle0 is set
                         // again by the once-a-second blip block, so this works only once that
                         // block has run.
-                        if (Game.Player.Character.Model.Hash == GetHashKey("PLAYER_ZERO") && Function.Call<string>(Hash.GET_VEHICLE_NUMBER_PLATE_TEXT, Game.Player.Character.CurrentVehicle) == vehModelM && markedVehicle0 != null)
+                        if (Game.Player.Character.Model.Hash == GetHashKey("PLAYER_ZERO") && Function.Call<string>(Hash.GET_VEHICLE_NUMBER_PLATE_TEXT, Game.Player.Character.CurrentVehicle) == savedPlateM && markedVehicle0 != null)
                         {
                             if (config.GetValue<bool>("SETTINGS", "BLIPS_SHOW", true) && markedVehicle0 != null)
                             {
@@ -1826,7 +1826,7 @@ namespace BackpackInventory
 
                     if (!config.GetValue<bool>("SETTINGS", "FRANKLINS_BAG_STAT", false))
                     {
-                        if (Game.Player.Character.Model.Hash == GetHashKey("PLAYER_ONE") && Function.Call<string>(Hash.GET_VEHICLE_NUMBER_PLATE_TEXT, Game.Player.Character.CurrentVehicle) == vehModelF && markedVehicle1 != null)
+                        if (Game.Player.Character.Model.Hash == GetHashKey("PLAYER_ONE") && Function.Call<string>(Hash.GET_VEHICLE_NUMBER_PLATE_TEXT, Game.Player.Character.CurrentVehicle) == savedPlateF && markedVehicle1 != null)
                         {
                             if (config.GetValue<bool>("SETTINGS", "BLIPS_SHOW", true) && markedVehicle1 != null)
                             {
@@ -1843,7 +1843,7 @@ namespace BackpackInventory
 
                     if (!config.GetValue<bool>("SETTINGS", "TREVORS_BAG_STAT", false))
                     {
-                        if (Game.Player.Character.Model.Hash == GetHashKey("PLAYER_TWO") && Function.Call<string>(Hash.GET_VEHICLE_NUMBER_PLATE_TEXT, Game.Player.Character.CurrentVehicle) == vehModelT && markedVehicle2 != null)
+                        if (Game.Player.Character.Model.Hash == GetHashKey("PLAYER_TWO") && Function.Call<string>(Hash.GET_VEHICLE_NUMBER_PLATE_TEXT, Game.Player.Character.CurrentVehicle) == savedPlateT && markedVehicle2 != null)
                         {
                             if (config.GetValue<bool>("SETTINGS", "BLIPS_SHOW", true) && markedVehicle2 != null)
                             {
@@ -1859,7 +1859,7 @@ namespace BackpackInventory
 
                     if (!config.GetValue<bool>("SETTINGS", "MP_BAG_STAT", false))
                     {
-                        if (Game.Player.Character.Model.Hash == GetHashKey("mp_m_freemode_01") && Function.Call<string>(Hash.GET_VEHICLE_NUMBER_PLATE_TEXT, Game.Player.Character.CurrentVehicle) == vehModelMP && markedVehicle3 != null)
+                        if (Game.Player.Character.Model.Hash == GetHashKey("mp_m_freemode_01") && Function.Call<string>(Hash.GET_VEHICLE_NUMBER_PLATE_TEXT, Game.Player.Character.CurrentVehicle) == savedPlateMP && markedVehicle3 != null)
                         {
                             if (config.GetValue<bool>("SETTINGS", "BLIPS_SHOW", true) && markedVehicle3 != null)
                             {
@@ -1875,7 +1875,7 @@ namespace BackpackInventory
 
                     if (!config.GetValue<bool>("SETTINGS", "MP_BAG_STAT", false))
                     {
-                        if (Game.Player.Character.Model.Hash == GetHashKey("mp_f_freemode_01") && Function.Call<string>(Hash.GET_VEHICLE_NUMBER_PLATE_TEXT, Game.Player.Character.CurrentVehicle) == vehModelMP && markedVehicle3 != null)
+                        if (Game.Player.Character.Model.Hash == GetHashKey("mp_f_freemode_01") && Function.Call<string>(Hash.GET_VEHICLE_NUMBER_PLATE_TEXT, Game.Player.Character.CurrentVehicle) == savedPlateMP && markedVehicle3 != null)
                         {
                             if (config.GetValue<bool>("SETTINGS", "BLIPS_SHOW", true) && markedVehicle3 != null)
                             {
@@ -2022,11 +2022,11 @@ namespace BackpackInventory
                         if (config.GetValue<bool>("SETTINGS", "MICHAELES_BAG_STAT", false))
                         {
                             Vector3 dropPosM = new Vector3(Game.Player.Character.Position.X, Game.Player.Character.Position.Y + 0.1f, Game.Player.Character.Position.Z);
-                            int prop_one_1 = GetHashKey("ng_proc_binbag_01a");
+                            int bagPropHash = GetHashKey("ng_proc_binbag_01a");
                             // Before a new bag is created, any bag prop already within 13 units is
                             // looked for. If one is found, it is taken over as droppedBag instead
                             // of spawning another.
-                            if (!Function.Call<bool>(Hash.DOES_OBJECT_OF_TYPE_EXIST_AT_COORDS, Game.Player.Character.Position.X, Game.Player.Character.Position.Y, Game.Player.Character.Position.Z, 13.0f, prop_one_1, 0))
+                            if (!Function.Call<bool>(Hash.DOES_OBJECT_OF_TYPE_EXIST_AT_COORDS, Game.Player.Character.Position.X, Game.Player.Character.Position.Y, Game.Player.Character.Position.Z, 13.0f, bagPropHash, 0))
                             {
                                 // A new prop is made only when the tracked bag is missing or more
                                 // than 13 units away. Otherwise the existing prop is moved to the
@@ -2062,7 +2062,7 @@ namespace BackpackInventory
                                 // droppedBag takes the handle of the nearest existing bag prop
                                 // within 13 units. In this branch UnsetBag is not called, so the
                                 // bag stays worn.
-                                droppedBag = Function.Call<Prop>(Hash.GET_CLOSEST_OBJECT_OF_TYPE, Game.Player.Character.Position.X, Game.Player.Character.Position.Y, Game.Player.Character.Position.Z, 13.0f, prop_one_1, false, 0, 0);
+                                droppedBag = Function.Call<Prop>(Hash.GET_CLOSEST_OBJECT_OF_TYPE, Game.Player.Character.Position.X, Game.Player.Character.Position.Y, Game.Player.Character.Position.Z, 13.0f, bagPropHash, false, 0, 0);
                             }
                         }
                         else
@@ -2086,8 +2086,8 @@ namespace BackpackInventory
                         if (config.GetValue<bool>("SETTINGS", "FRANKLINS_BAG_STAT", false))
                         {
                             Vector3 dropPosF = new Vector3(Game.Player.Character.Position.X, Game.Player.Character.Position.Y + 0.1f, Game.Player.Character.Position.Z);
-                            int prop_one_1 = GetHashKey("ng_proc_binbag_01a");
-                            if (!Function.Call<bool>(Hash.DOES_OBJECT_OF_TYPE_EXIST_AT_COORDS, Game.Player.Character.Position.X, Game.Player.Character.Position.Y, Game.Player.Character.Position.Z, 13.0f, prop_one_1, 0))
+                            int bagPropHash = GetHashKey("ng_proc_binbag_01a");
+                            if (!Function.Call<bool>(Hash.DOES_OBJECT_OF_TYPE_EXIST_AT_COORDS, Game.Player.Character.Position.X, Game.Player.Character.Position.Y, Game.Player.Character.Position.Z, 13.0f, bagPropHash, 0))
                             {
                                 if (droppedBag == null || droppedBag.Position.DistanceTo(Game.Player.Character.Position) > 13f)
                                 {
@@ -2113,7 +2113,7 @@ namespace BackpackInventory
                             }
                             else
                             {
-                                droppedBag = Function.Call<Prop>(Hash.GET_CLOSEST_OBJECT_OF_TYPE, Game.Player.Character.Position.X, Game.Player.Character.Position.Y, Game.Player.Character.Position.Z, 13.0f, prop_one_1, false, 0, 0);
+                                droppedBag = Function.Call<Prop>(Hash.GET_CLOSEST_OBJECT_OF_TYPE, Game.Player.Character.Position.X, Game.Player.Character.Position.Y, Game.Player.Character.Position.Z, 13.0f, bagPropHash, false, 0, 0);
                             }
                         }
                         else
@@ -2132,8 +2132,8 @@ namespace BackpackInventory
                         if (config.GetValue<bool>("SETTINGS", "TREVORS_BAG_STAT", false))
                         {
                             Vector3 dropPosT = new Vector3(Game.Player.Character.Position.X, Game.Player.Character.Position.Y + 0.1f, Game.Player.Character.Position.Z);
-                            int prop_one_1 = GetHashKey("ng_proc_binbag_01a");
-                            if (!Function.Call<bool>(Hash.DOES_OBJECT_OF_TYPE_EXIST_AT_COORDS, Game.Player.Character.Position.X, Game.Player.Character.Position.Y, Game.Player.Character.Position.Z, 13.0f, prop_one_1, 0))
+                            int bagPropHash = GetHashKey("ng_proc_binbag_01a");
+                            if (!Function.Call<bool>(Hash.DOES_OBJECT_OF_TYPE_EXIST_AT_COORDS, Game.Player.Character.Position.X, Game.Player.Character.Position.Y, Game.Player.Character.Position.Z, 13.0f, bagPropHash, 0))
                             {
                                 if (droppedBag == null || droppedBag.Position.DistanceTo(Game.Player.Character.Position) > 13f)
                                 {
@@ -2159,7 +2159,7 @@ namespace BackpackInventory
                             }
                             else
                             {
-                                droppedBag = Function.Call<Prop>(Hash.GET_CLOSEST_OBJECT_OF_TYPE, Game.Player.Character.Position.X, Game.Player.Character.Position.Y, Game.Player.Character.Position.Z, 13.0f, prop_one_1, false, 0, 0);
+                                droppedBag = Function.Call<Prop>(Hash.GET_CLOSEST_OBJECT_OF_TYPE, Game.Player.Character.Position.X, Game.Player.Character.Position.Y, Game.Player.Character.Position.Z, 13.0f, bagPropHash, false, 0, 0);
                             }
                         }
                         else
@@ -2178,8 +2178,8 @@ namespace BackpackInventory
                         if (config.GetValue<bool>("SETTINGS", "MP_BAG_STAT", false))
                         {
                             Vector3 dropPosMP = new Vector3(Game.Player.Character.Position.X, Game.Player.Character.Position.Y + 0.1f, Game.Player.Character.Position.Z);
-                            int prop_one_1 = GetHashKey("ng_proc_binbag_01a");
-                            if (!Function.Call<bool>(Hash.DOES_OBJECT_OF_TYPE_EXIST_AT_COORDS, Game.Player.Character.Position.X, Game.Player.Character.Position.Y, Game.Player.Character.Position.Z, 13.0f, prop_one_1, 0))
+                            int bagPropHash = GetHashKey("ng_proc_binbag_01a");
+                            if (!Function.Call<bool>(Hash.DOES_OBJECT_OF_TYPE_EXIST_AT_COORDS, Game.Player.Character.Position.X, Game.Player.Character.Position.Y, Game.Player.Character.Position.Z, 13.0f, bagPropHash, 0))
                             {
                                 if (droppedBag == null || droppedBag.Position.DistanceTo(Game.Player.Character.Position) > 13f)
                                 {
@@ -2205,7 +2205,7 @@ namespace BackpackInventory
                             }
                             else
                             {
-                                droppedBag = Function.Call<Prop>(Hash.GET_CLOSEST_OBJECT_OF_TYPE, Game.Player.Character.Position.X, Game.Player.Character.Position.Y, Game.Player.Character.Position.Z, 13.0f, prop_one_1, false, 0, 0);
+                                droppedBag = Function.Call<Prop>(Hash.GET_CLOSEST_OBJECT_OF_TYPE, Game.Player.Character.Position.X, Game.Player.Character.Position.Y, Game.Player.Character.Position.Z, 13.0f, bagPropHash, false, 0, 0);
                             }
                         }
                         else
@@ -2224,8 +2224,8 @@ namespace BackpackInventory
                         if (config.GetValue<bool>("SETTINGS", "MP_BAG_STAT", false))
                         {
                             Vector3 dropPosMP = new Vector3(Game.Player.Character.Position.X, Game.Player.Character.Position.Y + 0.1f, Game.Player.Character.Position.Z);
-                            int prop_one_1 = GetHashKey("ng_proc_binbag_01a");
-                            if (!Function.Call<bool>(Hash.DOES_OBJECT_OF_TYPE_EXIST_AT_COORDS, Game.Player.Character.Position.X, Game.Player.Character.Position.Y, Game.Player.Character.Position.Z, 13.0f, prop_one_1, 0))
+                            int bagPropHash = GetHashKey("ng_proc_binbag_01a");
+                            if (!Function.Call<bool>(Hash.DOES_OBJECT_OF_TYPE_EXIST_AT_COORDS, Game.Player.Character.Position.X, Game.Player.Character.Position.Y, Game.Player.Character.Position.Z, 13.0f, bagPropHash, 0))
                             {
                                 if (droppedBag == null || droppedBag.Position.DistanceTo(Game.Player.Character.Position) > 13f)
                                 {
@@ -2251,7 +2251,7 @@ namespace BackpackInventory
                             }
                             else
                             {
-                                droppedBag = Function.Call<Prop>(Hash.GET_CLOSEST_OBJECT_OF_TYPE, Game.Player.Character.Position.X, Game.Player.Character.Position.Y, Game.Player.Character.Position.Z, 13.0f, prop_one_1, false, 0, 0);
+                                droppedBag = Function.Call<Prop>(Hash.GET_CLOSEST_OBJECT_OF_TYPE, Game.Player.Character.Position.X, Game.Player.Character.Position.Y, Game.Player.Character.Position.Z, 13.0f, bagPropHash, false, 0, 0);
                             }
                         }
                         else

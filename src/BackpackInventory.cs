@@ -77,7 +77,7 @@ namespace BackpackInventory
         /// Stored as uint because several entries are above int.MaxValue (2147483647); 2508868239,
         /// for example, would not fit in an int as written.
         /// </summary>
-        uint[] myArr =
+        uint[] bagWeapons =
         {
 2508868239,
 1141786504,
