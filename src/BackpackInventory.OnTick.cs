@@ -214,11 +214,6 @@ namespace BackpackInventory
                         int compid = config.GetValue<int>("MPS BAG", "COMPONENTID", 10);
                         UserBag = Function.Call<int>(Hash.GET_PED_TEXTURE_VARIATION, Game.Player.Character, compid);
 
-                        // BagBackpackModel and BagBackpackTexture are read here but not passed to
-                        // any call in this method.
-                        int BagBackpackModel = config.GetValue<int>("MPS BAG", "MODEL", 0);
-                        int BagBackpackTexture = config.GetValue<int>("MPS BAG", "TEXTURE", 0);
-
                         //Way for MP Bags, remove the bag before roping
                         if (Function.Call<bool>(Hash.IS_PED_COMPONENT_VARIATION_VALID, Game.Player.Character, compid, 0, 0))
                         {

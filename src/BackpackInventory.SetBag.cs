@@ -39,14 +39,11 @@ namespace BackpackInventory
                 // Only this branch reads component 9 first and skips the bag entirely when
                 // drawable 9 is already worn there.
                 int SlotId = Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, 9);
-                int TextureId = Function.Call<int>(Hash.GET_PED_TEXTURE_VARIATION, Game.Player.Character, 9);
                 if (SlotId != 9)
                 {
                     // If the section or key is absent, the defaults apply: component 10, model 8.
                     int ComponentID = config.GetValue("MICHAELES BAG", "COMPONENTID", 10);
                     int Model = config.GetValue("MICHAELES BAG", "MODEL", 8);
-                    int ComponentSlotId = Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, ComponentID);
-                    int ComponentTextureId = Function.Call<int>(Hash.GET_PED_TEXTURE_VARIATION, Game.Player.Character, ComponentID);
                     // UserBag is passed as the texture index; the fit is applied only when
                     // component, model and that texture form a valid combination for this ped,
                     // otherwise the player is told and no clothing changes.
@@ -70,13 +67,10 @@ namespace BackpackInventory
                 Function.Call(Hash.TASK_PLAY_ANIM, Game.Player.Character, "oddjobs@basejump@ig_15", "puton_parachute", 45.0f, -12.0, -1, 48, 0.0f, 0, 0, 0);
                 Script.Wait(700);
                 Function.Call(Hash.STOP_ENTITY_ANIM, Game.Player.Character, "puton_parachute", "oddjobs@basejump@ig_15", 3);
-                // Defaults here are component 10, model 3; the TEXTURE value read below is not the
-                // one passed to the game, which uses UserBag.
+                // Defaults here are component 10, model 3; the texture passed to the game is
+                // UserBag, not the TEXTURE setting.
                 int ComponentID = config.GetValue("FRANKLINS BAG", "COMPONENTID", 10);
                 int Model = config.GetValue("FRANKLINS BAG", "MODEL", 3);
-                int TextureID = config.GetValue("FRANKLINS BAG", "TEXTURE", 2);
-                int ComponentSlotId = Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, ComponentID);
-                int ComponentTextureId = Function.Call<int>(Hash.GET_PED_TEXTURE_VARIATION, Game.Player.Character, ComponentID);
                 if (Function.Call<bool>(Hash.IS_PED_COMPONENT_VARIATION_VALID, Game.Player.Character, ComponentID, Model, UserBag))
                 {
                     Function.Call(Hash.SET_PED_COMPONENT_VARIATION, Game.Player.Character, ComponentID, Model, UserBag);
@@ -99,9 +93,6 @@ namespace BackpackInventory
                 // other branches.
                 int ComponentID = config.GetValue("TREVORS BAG", "COMPONENTID", 10);
                 int Model = config.GetValue("TREVORS BAG", "MODEL", 5);
-                int TextureID = config.GetValue("TREVORS BAG", "TEXTURE", 1);
-                int ComponentSlotId = Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, ComponentID);
-                int ComponentTextureId = Function.Call<int>(Hash.GET_PED_TEXTURE_VARIATION, Game.Player.Character, ComponentID);
                 if (Function.Call<bool>(Hash.IS_PED_COMPONENT_VARIATION_VALID, Game.Player.Character, ComponentID, Model, UserBag))
                 {
                     Function.Call(Hash.SET_PED_COMPONENT_VARIATION, Game.Player.Character, ComponentID, Model, UserBag);
@@ -126,9 +117,6 @@ namespace BackpackInventory
                 // Defaults here are component 5, model 66.
                 int ComponentID = config.GetValue("MPS BAG", "COMPONENTID", 5);
                 int Model = config.GetValue("MPS BAG", "MODEL", 66);
-                int TextureID = config.GetValue("MPS BAG", "TEXTURE", 0);
-                int ComponentSlotId = Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, ComponentID);
-                int ComponentTextureId = Function.Call<int>(Hash.GET_PED_TEXTURE_VARIATION, Game.Player.Character, ComponentID);
                 if (Function.Call<bool>(Hash.IS_PED_COMPONENT_VARIATION_VALID, Game.Player.Character, ComponentID, Model, UserBag))
                 {
                     Function.Call(Hash.SET_PED_COMPONENT_VARIATION, Game.Player.Character, ComponentID, Model, UserBag);
@@ -150,9 +138,6 @@ namespace BackpackInventory
                 Function.Call(Hash.STOP_ENTITY_ANIM, Game.Player.Character, "puton_parachute", "oddjobs@basejump@ig_15", 3);
                 int ComponentID = config.GetValue("MPS BAG", "COMPONENTID", 5);
                 int Model = config.GetValue("MPS BAG", "MODEL", 66);
-                int TextureID = config.GetValue("MPS BAG", "TEXTURE", 0);
-                int ComponentSlotId = Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, ComponentID);
-                int ComponentTextureId = Function.Call<int>(Hash.GET_PED_TEXTURE_VARIATION, Game.Player.Character, ComponentID);
                 if (Function.Call<bool>(Hash.IS_PED_COMPONENT_VARIATION_VALID, Game.Player.Character, ComponentID, Model, UserBag))
                 {
                     Function.Call(Hash.SET_PED_COMPONENT_VARIATION, Game.Player.Character, ComponentID, Model, UserBag);

@@ -171,10 +171,6 @@ namespace BackpackInventory
                 Script.Wait(700);
                 Function.Call(Hash.STOP_ANIM_TASK, Game.Player.Character, "skydive@parachute@", "chute_off", 3);
 
-                int outfit = config.GetValue<int>("MPS BAG", "MODEL", 0);
-
-                int outfittex = config.GetValue<int>("MPS BAG", "TEXTURE", 0);
-
                 if (Function.Call<bool>(Hash.IS_PED_COMPONENT_VARIATION_VALID, Game.Player.Character, compid, 0, 0) == true)
                 {
                     Function.Call(Hash.SET_PED_COMPONENT_VARIATION, Game.Player.Character, compid, 0, 0);
