@@ -44,15 +44,15 @@ namespace BackpackInventory
                         {
                             if (Function.Call<bool>(Hash.HAS_PED_GOT_WEAPON, Game.Player.Character, bagWeapons[i], 0))
                             {
-                                int veh = Function.Call<int>(Hash.GET_ENTITY_MODEL, Function.Call<int>(Hash.GET_VEHICLE_PED_IS_IN, Game.Player.Character, false));
+                                int vehModel = Function.Call<int>(Hash.GET_ENTITY_MODEL, Function.Call<int>(Hash.GET_VEHICLE_PED_IS_IN, Game.Player.Character, false));
                                 // Inside a vehicle, only a quadbike, bicycle or bike shows the
                                 // bag. Any other vehicle leaves the slot at the cleared value set
                                 // above.
                                 if (Game.Player.Character.CurrentVehicle != null && Function.Call<bool>(Hash.IS_PED_IN_VEHICLE, Game.Player.Character, Game.Player.Character.CurrentVehicle, false))
                                 {
                                     //quadbike bicycle bike
-                                    if (Function.Call<bool>(Hash.IS_THIS_MODEL_A_QUADBIKE, veh)
-                                         || Function.Call<bool>(Hash.IS_THIS_MODEL_A_BICYCLE, veh)
+                                    if (Function.Call<bool>(Hash.IS_THIS_MODEL_A_QUADBIKE, vehModel)
+                                         || Function.Call<bool>(Hash.IS_THIS_MODEL_A_BICYCLE, vehModel)
                                          || Function.Call<bool>(Hash.IS_PED_ON_ANY_BIKE, Game.Player.Character)
                                        )
                                     {
@@ -105,12 +105,12 @@ namespace BackpackInventory
                         {
                             if (Function.Call<bool>(Hash.HAS_PED_GOT_WEAPON, Game.Player.Character, bagWeapons[i], 0))
                             {
-                                int veh = Function.Call<int>(Hash.GET_ENTITY_MODEL, Function.Call<int>(Hash.GET_VEHICLE_PED_IS_IN, Game.Player.Character, false));
+                                int vehModel = Function.Call<int>(Hash.GET_ENTITY_MODEL, Function.Call<int>(Hash.GET_VEHICLE_PED_IS_IN, Game.Player.Character, false));
                                 if (Game.Player.Character.CurrentVehicle != null && Function.Call<bool>(Hash.IS_PED_IN_VEHICLE, Game.Player.Character, Game.Player.Character.CurrentVehicle, false))
                                 {
                                     //quadbike bicycle bike
-                                    if (Function.Call<bool>(Hash.IS_THIS_MODEL_A_QUADBIKE, veh)
-                                         || Function.Call<bool>(Hash.IS_THIS_MODEL_A_BICYCLE, veh)
+                                    if (Function.Call<bool>(Hash.IS_THIS_MODEL_A_QUADBIKE, vehModel)
+                                         || Function.Call<bool>(Hash.IS_THIS_MODEL_A_BICYCLE, vehModel)
                                          || Function.Call<bool>(Hash.IS_PED_ON_ANY_BIKE, Game.Player.Character)
                                        )
                                     {
@@ -154,12 +154,12 @@ namespace BackpackInventory
                         {
                             if (Function.Call<bool>(Hash.HAS_PED_GOT_WEAPON, Game.Player.Character, bagWeapons[i], 0))
                             {
-                                int veh = Function.Call<int>(Hash.GET_ENTITY_MODEL, Function.Call<int>(Hash.GET_VEHICLE_PED_IS_IN, Game.Player.Character, false));
+                                int vehModel = Function.Call<int>(Hash.GET_ENTITY_MODEL, Function.Call<int>(Hash.GET_VEHICLE_PED_IS_IN, Game.Player.Character, false));
                                 if (Game.Player.Character.CurrentVehicle != null && Function.Call<bool>(Hash.IS_PED_IN_VEHICLE, Game.Player.Character, Game.Player.Character.CurrentVehicle, false))
                                 {
                                     //quadbike bicycle bike
-                                    if (Function.Call<bool>(Hash.IS_THIS_MODEL_A_QUADBIKE, veh)
-                                         || Function.Call<bool>(Hash.IS_THIS_MODEL_A_BICYCLE, veh)
+                                    if (Function.Call<bool>(Hash.IS_THIS_MODEL_A_QUADBIKE, vehModel)
+                                         || Function.Call<bool>(Hash.IS_THIS_MODEL_A_BICYCLE, vehModel)
                                          || Function.Call<bool>(Hash.IS_PED_ON_ANY_BIKE, Game.Player.Character)
                                        )
                                     {
@@ -200,12 +200,12 @@ namespace BackpackInventory
                         {
                             if (Function.Call<bool>(Hash.HAS_PED_GOT_WEAPON, Game.Player.Character, bagWeapons[i], 0))
                             {
-                                int veh = Function.Call<int>(Hash.GET_ENTITY_MODEL, Function.Call<int>(Hash.GET_VEHICLE_PED_IS_IN, Game.Player.Character, false));
+                                int vehModel = Function.Call<int>(Hash.GET_ENTITY_MODEL, Function.Call<int>(Hash.GET_VEHICLE_PED_IS_IN, Game.Player.Character, false));
                                 if (Game.Player.Character.CurrentVehicle != null && Function.Call<bool>(Hash.IS_PED_IN_VEHICLE, Game.Player.Character, Game.Player.Character.CurrentVehicle, false))
                                 {
                                     //quadbike bicycle bike
-                                    if (Function.Call<bool>(Hash.IS_THIS_MODEL_A_QUADBIKE, veh)
-                                         || Function.Call<bool>(Hash.IS_THIS_MODEL_A_BICYCLE, veh)
+                                    if (Function.Call<bool>(Hash.IS_THIS_MODEL_A_QUADBIKE, vehModel)
+                                         || Function.Call<bool>(Hash.IS_THIS_MODEL_A_BICYCLE, vehModel)
                                          || Function.Call<bool>(Hash.IS_PED_ON_ANY_BIKE, Game.Player.Character)
                                        )
                                     {
@@ -243,12 +243,12 @@ namespace BackpackInventory
                         {
                             if (Function.Call<bool>(Hash.HAS_PED_GOT_WEAPON, Game.Player.Character, bagWeapons[i], 0))
                             {
-                                int veh = Function.Call<int>(Hash.GET_ENTITY_MODEL, Function.Call<int>(Hash.GET_VEHICLE_PED_IS_IN, Game.Player.Character, false));
+                                int vehModel = Function.Call<int>(Hash.GET_ENTITY_MODEL, Function.Call<int>(Hash.GET_VEHICLE_PED_IS_IN, Game.Player.Character, false));
                                 if (Game.Player.Character.CurrentVehicle != null && Function.Call<bool>(Hash.IS_PED_IN_VEHICLE, Game.Player.Character, Game.Player.Character.CurrentVehicle, false))
                                 {
                                     //quadbike bicycle bike
-                                    if (Function.Call<bool>(Hash.IS_THIS_MODEL_A_QUADBIKE, veh)
-                                         || Function.Call<bool>(Hash.IS_THIS_MODEL_A_BICYCLE, veh)
+                                    if (Function.Call<bool>(Hash.IS_THIS_MODEL_A_QUADBIKE, vehModel)
+                                         || Function.Call<bool>(Hash.IS_THIS_MODEL_A_BICYCLE, vehModel)
                                          || Function.Call<bool>(Hash.IS_PED_ON_ANY_BIKE, Game.Player.Character)
                                        )
                                     {

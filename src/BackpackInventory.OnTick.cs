@@ -124,8 +124,8 @@ namespace BackpackInventory
 
                 // The bag has to come off before parachuting or equipping the gadget. The worn bag
                 // component is reset to drawable 0, and component 9 is reset as well when
-                // DUFFLEBAG is enabled. UserBag first saves the texture so the same look can be
-                // restored afterwards.
+                // DUFFLEBAG is enabled. UserBagTexture first saves the texture so the same look
+                // can be restored afterwards.
                 if (Function.Call<int>(Hash.GET_PED_PARACHUTE_STATE, Game.Player.Character) != -1 || Function.Call<bool>(Hash.IS_PED_IN_PARACHUTE_FREE_FALL, Game.Player.Character) || Function.Call<bool>(Hash._GET_IS_PED_GADGET_EQUIPPED, Game.Player.Character, 0xFBAB5776) == true)
                 {
                     // Loading Data from the settings
@@ -135,7 +135,7 @@ namespace BackpackInventory
                         int compid = config.GetValue<int>("MICHAELES BAG", "COMPONENTID", 10);
                         // The current texture variation is stored before the component is cleared,
                         // because once drawable 0 is set the texture can no longer be read back.
-                        UserBag = Function.Call<int>(Hash.GET_PED_TEXTURE_VARIATION, Game.Player.Character, compid);
+                        UserBagTexture = Function.Call<int>(Hash.GET_PED_TEXTURE_VARIATION, Game.Player.Character, compid);
 
                         //Way for MM Bags, remove the bag before roping
                         if (Function.Call<bool>(Hash.IS_PED_COMPONENT_VARIATION_VALID, Game.Player.Character, compid, 0, 0))
@@ -155,7 +155,7 @@ namespace BackpackInventory
                     else if (Game.Player.Character.Model.Hash == GetHashKey("PLAYER_ONE"))
                     {
                         int compid = config.GetValue<int>("FRANKLINS BAG", "COMPONENTID", 10);
-                        UserBag = Function.Call<int>(Hash.GET_PED_TEXTURE_VARIATION, Game.Player.Character, compid);
+                        UserBagTexture = Function.Call<int>(Hash.GET_PED_TEXTURE_VARIATION, Game.Player.Character, compid);
 
                         //Way for Frankline Bags, remove the bag before roping
                         if (Function.Call<bool>(Hash.IS_PED_COMPONENT_VARIATION_VALID, Game.Player.Character, compid, 0, 0))
@@ -173,7 +173,7 @@ namespace BackpackInventory
                     else if (Game.Player.Character.Model.Hash == GetHashKey("PLAYER_TWO"))
                     {
                         int compid = config.GetValue<int>("TREVORS BAG", "COMPONENTID", 10);
-                        UserBag = Function.Call<int>(Hash.GET_PED_TEXTURE_VARIATION, Game.Player.Character, compid);
+                        UserBagTexture = Function.Call<int>(Hash.GET_PED_TEXTURE_VARIATION, Game.Player.Character, compid);
 
                         //Way for TR Bags, remove the bag before roping
                         if (Function.Call<bool>(Hash.IS_PED_COMPONENT_VARIATION_VALID, Game.Player.Character, compid, 0, 0))
@@ -192,7 +192,7 @@ namespace BackpackInventory
                     else if (Game.Player.Character.Model.Hash == GetHashKey("mp_m_freemode_01"))
                     {
                         int compid = config.GetValue<int>("MPS BAG", "COMPONENTID", 10);
-                        UserBag = Function.Call<int>(Hash.GET_PED_TEXTURE_VARIATION, Game.Player.Character, compid);
+                        UserBagTexture = Function.Call<int>(Hash.GET_PED_TEXTURE_VARIATION, Game.Player.Character, compid);
 
                         //Way for MP Bags, remove the bag before roping
                         if (Function.Call<bool>(Hash.IS_PED_COMPONENT_VARIATION_VALID, Game.Player.Character, compid, 0, 0))
@@ -212,7 +212,7 @@ namespace BackpackInventory
                         // The female freemode branch reads the same "MPS BAG" section as the male
                         // one, so both MP models share one bag setting.
                         int compid = config.GetValue<int>("MPS BAG", "COMPONENTID", 10);
-                        UserBag = Function.Call<int>(Hash.GET_PED_TEXTURE_VARIATION, Game.Player.Character, compid);
+                        UserBagTexture = Function.Call<int>(Hash.GET_PED_TEXTURE_VARIATION, Game.Player.Character, compid);
 
                         //Way for MP Bags, remove the bag before roping
                         if (Function.Call<bool>(Hash.IS_PED_COMPONENT_VARIATION_VALID, Game.Player.Character, compid, 0, 0))
@@ -349,19 +349,19 @@ namespace BackpackInventory
                 if (Game.Player.Character.Model.Hash == GetHashKey("PLAYER_ZERO") && Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, config.GetValue<int>("MICHAELES BAG", "COMPONENTID", 10)) == config.GetValue<int>("MICHAELES BAG", "MODEL", 8))
                 {
                     int compid = config.GetValue<int>("MICHAELES BAG", "COMPONENTID", 10);
-                    UserBag = Function.Call<int>(Hash.GET_PED_TEXTURE_VARIATION, Game.Player.Character, compid);
+                    UserBagTexture = Function.Call<int>(Hash.GET_PED_TEXTURE_VARIATION, Game.Player.Character, compid);
                 }
 
                 if (Game.Player.Character.Model.Hash == GetHashKey("PLAYER_ONE") && Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, config.GetValue<int>("FRANKLINS BAG", "COMPONENTID", 10)) == config.GetValue<int>("FRANKLINS BAG", "MODEL", 10))
                 {
                     int compid = config.GetValue<int>("FRANKLINS BAG", "COMPONENTID", 10);
-                    UserBag = Function.Call<int>(Hash.GET_PED_TEXTURE_VARIATION, Game.Player.Character, compid);
+                    UserBagTexture = Function.Call<int>(Hash.GET_PED_TEXTURE_VARIATION, Game.Player.Character, compid);
                 }
 
                 if (Game.Player.Character.Model.Hash == GetHashKey("PLAYER_TWO") && Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, config.GetValue<int>("TREVORS BAG", "COMPONENTID", 10)) == config.GetValue<int>("TREVORS BAG", "MODEL", 10))
                 {
                     int compid = config.GetValue<int>("TREVORS BAG", "COMPONENTID", 10);
-                    UserBag = Function.Call<int>(Hash.GET_PED_TEXTURE_VARIATION, Game.Player.Character, compid);
+                    UserBagTexture = Function.Call<int>(Hash.GET_PED_TEXTURE_VARIATION, Game.Player.Character, compid);
                 }
 
                 // The MP checks read COMPONENTID with a default of 5 and MODEL with a default of
@@ -370,13 +370,13 @@ namespace BackpackInventory
                 if (Game.Player.Character.Model.Hash == GetHashKey("mp_m_freemode_01") && Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, config.GetValue<int>("MPS BAG", "COMPONENTID", 5)) == config.GetValue<int>("MPS BAG", "MODEL", 39))
                 {
                     int compid = config.GetValue<int>("MPS BAG", "COMPONENTID", 10);
-                    UserBag = Function.Call<int>(Hash.GET_PED_TEXTURE_VARIATION, Game.Player.Character, compid);
+                    UserBagTexture = Function.Call<int>(Hash.GET_PED_TEXTURE_VARIATION, Game.Player.Character, compid);
                 }
 
                 if (Game.Player.Character.Model.Hash == GetHashKey("mp_f_freemode_01") && Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, config.GetValue<int>("MPS BAG", "COMPONENTID", 5)) == config.GetValue<int>("MPS BAG", "MODEL", 39))
                 {
                     int compid = config.GetValue<int>("MPS BAG", "COMPONENTID", 10);
-                    UserBag = Function.Call<int>(Hash.GET_PED_TEXTURE_VARIATION, Game.Player.Character, compid);
+                    UserBagTexture = Function.Call<int>(Hash.GET_PED_TEXTURE_VARIATION, Game.Player.Character, compid);
                 }
 
 

@@ -44,12 +44,12 @@ namespace BackpackInventory
                     // If the section or key is absent, the defaults apply: component 10, model 8.
                     int ComponentID = config.GetValue("MICHAELES BAG", "COMPONENTID", 10);
                     int Model = config.GetValue("MICHAELES BAG", "MODEL", 8);
-                    // UserBag is passed as the texture index; the fit is applied only when
+                    // UserBagTexture is passed as the texture index; the fit is applied only when
                     // component, model and that texture form a valid combination for this ped,
                     // otherwise the player is told and no clothing changes.
-                    if (Function.Call<bool>(Hash.IS_PED_COMPONENT_VARIATION_VALID, Game.Player.Character, ComponentID, Model, UserBag))
+                    if (Function.Call<bool>(Hash.IS_PED_COMPONENT_VARIATION_VALID, Game.Player.Character, ComponentID, Model, UserBagTexture))
                     {
-                        Function.Call(Hash.SET_PED_COMPONENT_VARIATION, Game.Player.Character, ComponentID, Model, UserBag);
+                        Function.Call(Hash.SET_PED_COMPONENT_VARIATION, Game.Player.Character, ComponentID, Model, UserBagTexture);
                     }
                     else
                     {
@@ -68,12 +68,12 @@ namespace BackpackInventory
                 Script.Wait(700);
                 Function.Call(Hash.STOP_ENTITY_ANIM, Game.Player.Character, "puton_parachute", "oddjobs@basejump@ig_15", 3);
                 // Defaults here are component 10, model 3; the texture passed to the game is
-                // UserBag, not the TEXTURE setting.
+                // UserBagTexture, not the TEXTURE setting.
                 int ComponentID = config.GetValue("FRANKLINS BAG", "COMPONENTID", 10);
                 int Model = config.GetValue("FRANKLINS BAG", "MODEL", 3);
-                if (Function.Call<bool>(Hash.IS_PED_COMPONENT_VARIATION_VALID, Game.Player.Character, ComponentID, Model, UserBag))
+                if (Function.Call<bool>(Hash.IS_PED_COMPONENT_VARIATION_VALID, Game.Player.Character, ComponentID, Model, UserBagTexture))
                 {
-                    Function.Call(Hash.SET_PED_COMPONENT_VARIATION, Game.Player.Character, ComponentID, Model, UserBag);
+                    Function.Call(Hash.SET_PED_COMPONENT_VARIATION, Game.Player.Character, ComponentID, Model, UserBagTexture);
                 }
                 else
                 {
@@ -89,13 +89,13 @@ namespace BackpackInventory
                 Function.Call(Hash.TASK_PLAY_ANIM, Game.Player.Character, "oddjobs@basejump@ig_15", "puton_parachute", 45.0f, -12.0, -1, 48, 0.0f, 0, 0, 0);
                 Script.Wait(700);
                 Function.Call(Hash.STOP_ENTITY_ANIM, Game.Player.Character, "puton_parachute", "oddjobs@basejump@ig_15", 3);
-                // Defaults here are component 10, model 5, with the same UserBag texture as the
+                // Defaults here are component 10, model 5, with the same UserBagTexture as the
                 // other branches.
                 int ComponentID = config.GetValue("TREVORS BAG", "COMPONENTID", 10);
                 int Model = config.GetValue("TREVORS BAG", "MODEL", 5);
-                if (Function.Call<bool>(Hash.IS_PED_COMPONENT_VARIATION_VALID, Game.Player.Character, ComponentID, Model, UserBag))
+                if (Function.Call<bool>(Hash.IS_PED_COMPONENT_VARIATION_VALID, Game.Player.Character, ComponentID, Model, UserBagTexture))
                 {
-                    Function.Call(Hash.SET_PED_COMPONENT_VARIATION, Game.Player.Character, ComponentID, Model, UserBag);
+                    Function.Call(Hash.SET_PED_COMPONENT_VARIATION, Game.Player.Character, ComponentID, Model, UserBagTexture);
                 }
                 else
                 {
@@ -117,9 +117,9 @@ namespace BackpackInventory
                 // Defaults here are component 5, model 66.
                 int ComponentID = config.GetValue("MPS BAG", "COMPONENTID", 5);
                 int Model = config.GetValue("MPS BAG", "MODEL", 66);
-                if (Function.Call<bool>(Hash.IS_PED_COMPONENT_VARIATION_VALID, Game.Player.Character, ComponentID, Model, UserBag))
+                if (Function.Call<bool>(Hash.IS_PED_COMPONENT_VARIATION_VALID, Game.Player.Character, ComponentID, Model, UserBagTexture))
                 {
-                    Function.Call(Hash.SET_PED_COMPONENT_VARIATION, Game.Player.Character, ComponentID, Model, UserBag);
+                    Function.Call(Hash.SET_PED_COMPONENT_VARIATION, Game.Player.Character, ComponentID, Model, UserBagTexture);
                 }
                 else
                 {
@@ -138,9 +138,9 @@ namespace BackpackInventory
                 Function.Call(Hash.STOP_ENTITY_ANIM, Game.Player.Character, "puton_parachute", "oddjobs@basejump@ig_15", 3);
                 int ComponentID = config.GetValue("MPS BAG", "COMPONENTID", 5);
                 int Model = config.GetValue("MPS BAG", "MODEL", 66);
-                if (Function.Call<bool>(Hash.IS_PED_COMPONENT_VARIATION_VALID, Game.Player.Character, ComponentID, Model, UserBag))
+                if (Function.Call<bool>(Hash.IS_PED_COMPONENT_VARIATION_VALID, Game.Player.Character, ComponentID, Model, UserBagTexture))
                 {
-                    Function.Call(Hash.SET_PED_COMPONENT_VARIATION, Game.Player.Character, ComponentID, Model, UserBag);
+                    Function.Call(Hash.SET_PED_COMPONENT_VARIATION, Game.Player.Character, ComponentID, Model, UserBagTexture);
                 }
                 else
                 {

@@ -26,9 +26,9 @@ namespace BackpackInventory
                 int compid = config.GetValue<int>("MICHAELES BAG", "COMPONENTID", 10);
 
                 // This reads the texture of the configured slot before the slot is cleared below,
-                // so UserBag holds the texture that was worn. Reading it after
+                // so UserBagTexture holds the texture that was worn. Reading it after
                 // SET_PED_COMPONENT_VARIATION would give the cleared value instead.
-                UserBag = Function.Call<int>(Hash.GET_PED_TEXTURE_VARIATION, Game.Player.Character, compid);
+                UserBagTexture = Function.Call<int>(Hash.GET_PED_TEXTURE_VARIATION, Game.Player.Character, compid);
                 Function.Call(Hash.REQUEST_ANIM_DICT, "skydive@parachute@");
 
                 // This loop blocks the script until the animation dictionary is loaded, checking
@@ -68,7 +68,7 @@ namespace BackpackInventory
             {
 
                 int compid = config.GetValue<int>("FRANKLINS BAG", "COMPONENTID", 10);
-                UserBag = Function.Call<int>(Hash.GET_PED_TEXTURE_VARIATION, Game.Player.Character, compid);
+                UserBagTexture = Function.Call<int>(Hash.GET_PED_TEXTURE_VARIATION, Game.Player.Character, compid);
                 Function.Call(Hash.REQUEST_ANIM_DICT, "skydive@parachute@");
 
                 while (!Function.Call<bool>(Hash.HAS_ANIM_DICT_LOADED, "skydive@parachute@"))
@@ -98,7 +98,7 @@ namespace BackpackInventory
             {
 
                 int compid = config.GetValue<int>("TREVORS BAG", "COMPONENTID", 10);
-                UserBag = Function.Call<int>(Hash.GET_PED_TEXTURE_VARIATION, Game.Player.Character, compid);
+                UserBagTexture = Function.Call<int>(Hash.GET_PED_TEXTURE_VARIATION, Game.Player.Character, compid);
                 Function.Call(Hash.REQUEST_ANIM_DICT, "skydive@parachute@");
 
                 while (!Function.Call<bool>(Hash.HAS_ANIM_DICT_LOADED, "skydive@parachute@"))
@@ -127,7 +127,7 @@ namespace BackpackInventory
             {
 
                 int compid = config.GetValue<int>("MPS BAG", "COMPONENTID", 10);
-                UserBag = Function.Call<int>(Hash.GET_PED_TEXTURE_VARIATION, Game.Player.Character, compid);
+                UserBagTexture = Function.Call<int>(Hash.GET_PED_TEXTURE_VARIATION, Game.Player.Character, compid);
                 Function.Call(Hash.REQUEST_ANIM_DICT, "skydive@parachute@");
 
                 while (!Function.Call<bool>(Hash.HAS_ANIM_DICT_LOADED, "skydive@parachute@"))
@@ -159,7 +159,7 @@ namespace BackpackInventory
                 // The female freemode model shares the "MPS BAG" section with the male one, so
                 // both use the same slot.
                 int compid = config.GetValue<int>("MPS BAG", "COMPONENTID", 10);
-                UserBag = Function.Call<int>(Hash.GET_PED_TEXTURE_VARIATION, Game.Player.Character, compid);
+                UserBagTexture = Function.Call<int>(Hash.GET_PED_TEXTURE_VARIATION, Game.Player.Character, compid);
                 Function.Call(Hash.REQUEST_ANIM_DICT, "skydive@parachute@");
 
                 while (!Function.Call<bool>(Hash.HAS_ANIM_DICT_LOADED, "skydive@parachute@"))

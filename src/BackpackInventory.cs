@@ -52,7 +52,7 @@ namespace BackpackInventory
         int GameTimeRef = 0;
         int GameTimeRef2 = 0;
         int GameTimeRef3 = 0;
-        int UserBag = 0;
+        int UserBagTexture = 0;
         int UserTaskBag = 0;
         uint UserTaskBagModel;
         uint UserTaskBagTexture;
