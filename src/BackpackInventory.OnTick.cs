@@ -73,7 +73,7 @@ namespace BackpackInventory
                             // floats over the bag rather than on it.
                             UI.WorldToScreen(position);
 
-                            if (System.IO.File.Exists(@"scripts\BackpackInventory\bag.png") && Function.Call<bool>(Hash.IS_ENTITY_VISIBLE, droppedBag))
+                            if (File.Exists(@"scripts\BackpackInventory\bag.png") && Function.Call<bool>(Hash.IS_ENTITY_VISIBLE, droppedBag))
                             {
                                 // The -7/-25 offset shifts the 29x29 icon so that it sits centred
                                 // just above the projected point.
@@ -144,7 +144,7 @@ namespace BackpackInventory
                         }
                         else
                         {
-                            GTA.UI.Notify("Invalid Component number");
+                            UI.Notify("Invalid Component number");
                         }
                         // StrapOff and DufflebagCheckOn still run when the component id was
                         // invalid.
@@ -164,7 +164,7 @@ namespace BackpackInventory
                         }
                         else
                         {
-                            GTA.UI.Notify("Invalid Component number");
+                            UI.Notify("Invalid Component number");
                         }
                         StrapOff();
                         DufflebagCheckOn();
@@ -182,7 +182,7 @@ namespace BackpackInventory
                         }
                         else
                         {
-                            GTA.UI.Notify("Invalid Component number");
+                            UI.Notify("Invalid Component number");
                         }
                         StrapOff();
                         DufflebagCheckOn();
@@ -201,7 +201,7 @@ namespace BackpackInventory
                         }
                         else
                         {
-                            GTA.UI.Notify("Invalid Component number");
+                            UI.Notify("Invalid Component number");
                         }
                         StrapOff();
                         DufflebagCheckOn();
@@ -221,7 +221,7 @@ namespace BackpackInventory
                         }
                         else
                         {
-                            GTA.UI.Notify("Invalid Component number");
+                            UI.Notify("Invalid Component number");
                         }
                         StrapOff();
                         DufflebagCheckOn();
